@@ -1,0 +1,66 @@
+using System.CodeDom.Compiler;
+using System.Diagnostics;
+using System.Drawing;
+using System.Resources;
+using System.Globalization;
+
+[DebuggerNonUserCode, GeneratedCode("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+internal sealed class ImageResources
+{
+	private static System.Resources.ResourceManager resourceManager;
+	private static System.Globalization.CultureInfo resourceCulture;
+
+	internal ImageResources()
+	{
+	}
+
+	internal static System.Resources.ResourceManager GetResourceManager()
+	{
+		if (ReferenceEquals(resourceManager, null))
+		{
+			System.Resources.ResourceManager manager = new System.Resources.ResourceManager(StringLookup.ayy(214352570), typeof(ImageResources).Assembly);
+			resourceManager = manager;
+		}
+		return resourceManager;
+	}
+
+	internal static System.Globalization.CultureInfo GetResourceCulture()
+	{
+		return resourceCulture;
+	}
+
+	internal static void SetResourceCulture(System.Globalization.CultureInfo value)
+	{
+		resourceCulture = value;
+	}
+
+	internal static Bitmap GetBitmapOne()
+	{
+		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352538), resourceCulture);
+		return (Bitmap)obj;
+	}
+
+	internal static Bitmap GetBitmapTwo()
+	{
+		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352532), resourceCulture);
+		return (Bitmap)obj;
+	}
+
+	internal static Bitmap GetBitmapThree()
+	{
+		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352506), resourceCulture);
+		return (Bitmap)obj;
+	}
+
+	internal static Bitmap GetBitmapFour()
+	{
+		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352489), resourceCulture);
+		return (Bitmap)obj;
+	}
+
+	internal static Bitmap GetBitmapFive()
+	{
+		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352485), resourceCulture);
+		return (Bitmap)obj;
+	}
+}
