@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Data;
 using TORVORIX.Common;
-using TORVORIX.Common.DataObjects;
+using static TORVORIX.Common.DataObjects;
 
 namespace TORVORIX.Business
 {

@@ -6,7 +6,7 @@ using System.Data.SqlClient;
 using System.Globalization;
 
 using TORVORIX.Common;
-using TORVORIX.Common.DataObjects;
+using static TORVORIX.Common.DataObjects;
 
 namespace TORVORIX.Data
 {
@@ -404,7 +404,7 @@ namespace TORVORIX.Data
                     if (data.Contains("EZRPOSPRODUCTKEY"))
                     {
                         System.IO.StreamWriter writer = new System.IO.StreamWriter(Utility.ProductKeyFile, false);
-                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSPRODUCTKEY", string.Empty), "ENCRYPTION-KEY-PLACEHOLDER"));
+                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSPRODUCTKEY", string.Empty), Utility.UtilityKey));
                         writer.Flush();
                         writer.Close();
                         writer.Dispose();
@@ -413,7 +413,7 @@ namespace TORVORIX.Data
                     else if (data.Contains("EZRPOSREGISTRATION"))
                     {
                         System.IO.StreamWriter writer = new System.IO.StreamWriter(Utility.RegistrationFile, false);
-                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSREGISTRATION", string.Empty), "ENCRYPTION-KEY-PLACEHOLDER"));
+                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSREGISTRATION", string.Empty), Utility.UtilityKey));
                         writer.Flush();
                         writer.Close();
                         writer.Dispose();
@@ -422,7 +422,7 @@ namespace TORVORIX.Data
                     else if (data.Contains("EZRPOSLICENSE"))
                     {
                         System.IO.StreamWriter writer = new System.IO.StreamWriter(Utility.LicenseFile, false);
-                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSLICENSE", string.Empty), "ENCRYPTION-KEY-PLACEHOLDER"));
+                        writer.Write(Utility.Encryption.Encrypt(data.Replace("EZRPOSLICENSE", string.Empty), Utility.UtilityKey));
                         writer.Flush();
                         writer.Close();
                         writer.Dispose();
@@ -1647,7 +1647,7 @@ namespace TORVORIX.Data
                 Utility.SetSingleConfigurationSetting("DbBackupPassword", Utility.Encryption.Encrypt(company.DbBackupPassword, "ENCRYPTION-KEY-PLACEHOLDER"));
 
                 // Mark that the company information has been saved.
-                Utility.SetSingleConfigurationSetting("FirstTimeRun", "False");
+                Utility.SetSingleConfigurationSetting("FirstRun", "False");
 
                 return true;
             }
@@ -3613,7 +3613,7 @@ namespace TORVORIX.Data
             if(System.IO.File.Exists(Utility.ProductKeyFile))
             {
                 System.IO.StreamReader reader = new System.IO.StreamReader(Utility.ProductKeyFile);
-                ProductKey = Utility.Encryption.Decrypt(reader.ReadLine(), "ENCRYPTION-KEY-PLACEHOLDER");
+                ProductKey = Utility.Encryption.Decrypt(reader.ReadLine(), Utility.UtilityKey);
                 reader.Close();
                 reader.Dispose();
             }
@@ -3621,7 +3621,7 @@ namespace TORVORIX.Data
             if (System.IO.File.Exists(Utility.LicenseFile))
             {
                 System.IO.StreamReader reader = new System.IO.StreamReader(Utility.LicenseFile);
-                LicenseKey = Utility.Encryption.Decrypt(reader.ReadLine(), "ENCRYPTION-KEY-PLACEHOLDER");
+                LicenseKey = Utility.Encryption.Decrypt(reader.ReadLine(), Utility.UtilityKey);
                 reader.Close();
                 reader.Dispose();
             }
@@ -3629,7 +3629,7 @@ namespace TORVORIX.Data
             if (System.IO.File.Exists(Utility.RegistrationFile))
             {
                 System.IO.StreamReader reader = new System.IO.StreamReader(Utility.RegistrationFile);
-                RegistrationKey = Utility.Encryption.Decrypt(reader.ReadLine(), "ENCRYPTION-KEY-PLACEHOLDER");
+                RegistrationKey = Utility.Encryption.Decrypt(reader.ReadLine(), Utility.UtilityKey);
                 reader.Close();
                 reader.Dispose();
             }

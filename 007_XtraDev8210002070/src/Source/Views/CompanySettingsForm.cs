@@ -6,7 +6,7 @@ using System.Threading;
 using System.Windows.Forms;
 using TORVORIX.Business;
 using TORVORIX.Common;
-using MelviVia.Utilities;
+using static MelviVia.Utilities;
 
 public sealed partial class CompanySettingsForm : Form
 {

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using System.Windows.Forms;
 using TORVORIX.Common;
 using TORVORIX.Business;
-using TORVORIX.Common.DataObjects;
+using static TORVORIX.Common.DataObjects;
 
 public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 {

@@ -58,6 +58,17 @@ namespace TORVORIX.Business
             GenerateReports         = 2048,
             DiscountSales           = 4096,
             MassEmail               = 8192,
+            All                     = Admin,
+            CompanySettings         = ModifyCompanySettings,
+            StoreSettings           = ModifyCompanySettings,
+            ProductMaintenance      = ModifyProducts,
+            CanModifyItemInfo       = ModifyProducts,
+            CustomerMaintenance     = ModifyCustomers,
+            EmployeeManagement      = ModifyEmployees,
+            VoidReceipts            = VoidTransactions,
+            Refunding               = RefundTransactions,
+            CashDrawers             = BalanceCashDrawer,
+            TransactionHistory      = GenerateReports,
             Admin                   = 1 + 2 + 4 + 8 + 16 + 32 + 64 + 128 + 256 + 512 + 1024 + 2048 + 4096 + 8192
         }
 

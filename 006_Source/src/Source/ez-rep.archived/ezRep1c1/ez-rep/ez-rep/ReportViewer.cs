@@ -4,7 +4,7 @@ namespace TORVORIX.Reports
     using C1.Win.C1Sizer;
     using TORVORIX.Business;
     using TORVORIX.Common;
-    using TORVORIX.Common.DataObjects;
+    using static TORVORIX.Common.DataObjects;
     using System;
     using System.Collections.Generic;
     using System.ComponentModel;
