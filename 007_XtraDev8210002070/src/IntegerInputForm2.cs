@@ -25,6 +25,16 @@ public sealed class IntegerInputForm2 : Form
 
   #region Properties
   private int _Code;
+
+  public bool Confirmed
+  {
+    get { return _Code != 0; }
+  }
+
+  public int EnteredValue
+  {
+    get { return _Code; }
+  }
   #endregion
 
   #region Methods

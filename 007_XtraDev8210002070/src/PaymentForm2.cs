@@ -95,7 +95,7 @@ public sealed class PaymentForm2 : Form
         case "visa":
         case "master":
         case "amex":
-          TextInputForm payment = new TextInputForm();
+          TextInputForm2 payment = new TextInputForm2();
           payment.ShowDialog();
 
           if (payment.EnteredText.Length > 0)
@@ -136,12 +136,12 @@ public sealed class PaymentForm2 : Form
           break;
 
         case "cancel":
-          PaymentForm paymentForm = new PaymentForm();
-          paymentForm.TotalAmount = TotalDue;
+          PaymentForm2 paymentForm = new PaymentForm2();
+          paymentForm.TotalDue = TotalDue;
           paymentForm.ShowDialog();
-          if (paymentForm.IsConfirmed)
+          if (paymentForm.IsPaymentCompleted)
           {
-            ChangeAmount = paymentForm.AmountPaid;
+            ChangeAmount = paymentForm.ChangeAmount;
             IsPaymentCompleted = true;
           }
           break;

@@ -142,8 +142,8 @@ public sealed partial class CompanySettingsForm : Form
     //General button click event handler
     void btnOK_Click(object sender, System.EventArgs e)
     {
-        ContainerForm frmControl = new ContainerForm();
-        frmControl.messageLabel.Text = "Saving";
+        TORVORIX.Reports.WaitScreen frmControl = new TORVORIX.Reports.WaitScreen();
+        frmControl.lblMessage.Text = "Saving";
         frmControl.Show(this);
 
         frmControl.Refresh();

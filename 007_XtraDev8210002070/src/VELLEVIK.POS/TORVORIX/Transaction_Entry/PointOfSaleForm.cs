@@ -26,7 +26,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 	public bool ExitRequested;
 	private bool foundItem = false;
 	private TORVORIX.Common.Employee authenticatedEmployee = TORVORIX.Common.Utility.AuthenticatedEmployee; //The currently logged in employee
-	private ContainerForm WaitScreen = new ContainerForm();
+	private TORVORIX.Reports.WaitScreen WaitScreen = new TORVORIX.Reports.WaitScreen();
 
 	public PointOfSaleForm()
 	{
@@ -520,7 +520,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 	private void menuReportReprintReceipt_Click(object sender, System.EventArgs e)
 	{
-		IntegerInputForm frmSearchReceiptOptions = new IntegerInputForm();
+		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
 		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
@@ -559,7 +559,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		 */
 		TORVORIX.Common.Utility.EmailReceipt = true;
 
-		IntegerInputForm frmSearchReceiptOptions = new IntegerInputForm();
+		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
 		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
@@ -620,7 +620,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			return;
 		}
 
-		IntegerInputForm frmSearchReceiptOptions = new IntegerInputForm();
+		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
 		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
@@ -789,7 +789,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			return;
 		}
 		// Show the waiting screen
-		WaitScreen.messageLabel.Text = "Creando Respaldo \r\ny Comprimiendo Archivos";
+		WaitScreen.lblMessage.Text = "Creando Respaldo \r\ny Comprimiendo Archivos";
 		WaitScreen.Show();
 		WaitScreen.Update();
 		// Description of the browser dialog
@@ -825,7 +825,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			return;
 		}
 		// Show the waiting screen
-		WaitScreen.messageLabel.Text = "Restaurando Respaldo";
+		WaitScreen.lblMessage.Text = "Restaurando Respaldo";
 		WaitScreen.Show();
 		WaitScreen.Update();
 
@@ -1080,7 +1080,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 	private void CompleteTransaction()
 	{
 		// Show the waiting screen
-		WaitScreen.messageLabel.Text = "Ahora se Procesará la Impresión"
+		WaitScreen.lblMessage.Text = "Ahora se Procesará la Impresión"
 			+ "\r\nPor Favor Espere";
 		WaitScreen.Show();
 		WaitScreen.Update();

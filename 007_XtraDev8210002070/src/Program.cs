@@ -1,0 +1,10 @@
+using System;
+using System.Windows.Forms;
+
+internal static class Program
+{
+  [STAThread]
+  private static void Main()
+  {
+  }
+}

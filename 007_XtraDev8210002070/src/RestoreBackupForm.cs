@@ -1,0 +1,14 @@
+using System.Windows.Forms;
+using TORVORIX.Common;
+
+/// <summary>
+/// SKELETON - replaced by the real form.
+/// </summary>
+public sealed class RestoreBackupForm : Form
+{
+  public bool RestoreConfirmed;
+
+  public RestoreBackupForm()
+  {
+  }
+}
