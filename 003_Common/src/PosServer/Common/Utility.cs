@@ -38,7 +38,11 @@ namespace TORVORIX.Common
         /// </summary>
         public static string AppFolderPath
         {
-            get { return AppDomain.CurrentDomain.BaseDirectory; }
+            get
+            {
+                string folder = AppDomain.CurrentDomain.BaseDirectory;
+                return folder.EndsWith(Path.DirectorySeparatorChar.ToString()) ? folder : folder + Path.DirectorySeparatorChar;
+            }
         }
 
         public static string SettingsFile
