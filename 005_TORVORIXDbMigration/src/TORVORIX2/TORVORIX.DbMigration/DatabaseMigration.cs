@@ -109,7 +109,7 @@ namespace TORVORIX.DbMigration
                 }
 
                 //setup the backup file connection
-                conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + ofdFile.FileName + ";Jet OLEDB:Database Password=<BACKUP_PASSWORD>;";
+                conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + txtFilename.Text + ";Jet OLEDB:Database Password=<BACKUP_PASSWORD>;";
                 conn.Open();
 
                 cmd.Connection = conn;
