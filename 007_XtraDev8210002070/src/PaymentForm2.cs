@@ -113,6 +113,12 @@ public sealed class PaymentForm2 : Form
           break;
 
         case "charge":
+          if (customerNumber.Length == 0)
+          {
+            TextInputForm2 account = new TextInputForm2();
+            account.ShowDialog();
+            customerNumber = account.EnteredText;
+          }
           Customer customer = customerManager.GetCustomer(customerNumber);
 
           if (customer == null)

@@ -50,9 +50,9 @@ namespace TORVORIX.Business
             return _DataAccess.RefundTransaction(OrderId, RefundAmount, IsFullRefund);
         }
 
-        public double? GetDailySalesTotals()
+        public double? GetDailySalesTotals(string paymentType = null)
         {
-            return _DataAccess.GetDailySalesTotals();
+            return _DataAccess.GetDailySalesTotals(paymentType);
         }
                 
         public bool UpdateOrder(Order order)

@@ -48,7 +48,7 @@ namespace TORVORIX.Business
             if (_DataAccess.DeleteProduct(productId))
             {
                 // If we're using auto-complete removed the shortcode from the entries list
-                String autoCompleteListFile = Utility.AppFolderPath + "\\AutoCompleteList.txt";
+                String autoCompleteListFile = Utility.AppFolderPath + "AutoComplete.dat";
                 if (File.Exists(autoCompleteListFile))
                 {
                     ArrayList alEntries = new ArrayList();

@@ -39,7 +39,7 @@ namespace TORVORIX.Business
                 {
                     // Get the attachment and setup the attachment properties
                     FileStream fs = new FileStream(FileAttachment, FileMode.Open, FileAccess.Read);
-                    Attachment oAttachment = new Attachment(fs, null, null);
+                    Attachment oAttachment = new Attachment(fs, AttachmentName);
                     oAttachment.Name = AttachmentName;
                     oAttachment.ContentType = new ContentType("text/plain");
 

@@ -250,7 +250,8 @@ namespace TORVORIX.Business
             sr.Close();
 
             sr = new StreamReader(Utility.LicenseFile);
-            double dLicenseKey = double.Parse(Utility.Encryption.Decrypt(sr.ReadLine(), "YOUR_ENCRYPTION_KEY"));
+            double dLicenseKey;
+            double.TryParse(Utility.Encryption.Decrypt(sr.ReadLine(), "YOUR_ENCRYPTION_KEY"), out dLicenseKey);
             sr.Close();
 
             // Run the product key through the license key generation routine

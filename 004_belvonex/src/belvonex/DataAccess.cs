@@ -349,16 +349,18 @@ namespace TORVORIX.Data
                         data += col + @",";
                     }
                     data += "%LEAVEOFF";
-                    data = data.Replace(@",%LEAVEOFF", "%LEAVEOFF");
+                    data = data.Replace(@",%LEAVEOFF", "");
 
                     data += @") VALUES (";
 
                     foreach (string col in backup.Columns)
                     {
-                        data += @"'" + DbReader[col].ToString() + @"',";
+                        object value = DbReader[col];
+                        data += value is DBNull ? @"NULL," : @"N'" + (value is DateTime ? ((DateTime)value).ToString(@"yyyy-MM-ddTHH:mm:ss.fff") : Convert.ToString(value, CultureInfo.InvariantCulture))
+                            .Replace(@"'", @"''").Replace("\r", "%sqlCR").Replace("\n", "%sqlLF") + @"',";
                     }
                     data += "%LEAVEOFF";
-                    data = data.Replace(@",%LEAVEOFF", "%LEAVEOFF") + Environment.NewLine;
+                    data = data.Replace(@",%LEAVEOFF", ")") + Environment.NewLine;
                 }
 
                 backup.Columns.Clear();
@@ -433,7 +435,7 @@ namespace TORVORIX.Data
                         Log.Write("Executing command : " + data);
                         DbCommand = new SqlCommand(data.Replace("%insertEQUALS", " = ").Replace("%comma", ",")
                             .Replace("%cpsLEAVEOFF", "'").Replace("%startSinglequote", "'").Replace("%endSingleQuote", "'")
-                            .Replace("%sqlLESSTHAN", "<"), DbConn);
+                            .Replace("%sqlLESSTHAN", "<").Replace("%sqlCR", "\r").Replace("%sqlLF", "\n"), DbConn);
                         DbCommand.ExecuteNonQuery();
                     }
                 }
@@ -1754,7 +1756,7 @@ namespace TORVORIX.Data
                 DbCommand.CommandType = CommandType.StoredProcedure;
 
                 DbCommand.Parameters.AddWithValue("@Name", TaxRate.Name);
-                if (TaxRate.Type.ToLower() == "p")
+                if (TaxRate.Type == "%")
                 {
                     DbCommand.Parameters.AddWithValue("@RatePerc", TaxRate.Rate);
                 }
@@ -1840,12 +1842,12 @@ namespace TORVORIX.Data
 
                     if (DbReader["RatePerc"].ToString() != null && DbReader["RatePerc"].ToString() != string.Empty)
                     {
-                        TaxRate.Type = "RatePerc";
+                        TaxRate.Type = "%";
                         TaxRate.Rate = double.Parse(DbReader["RatePerc"].ToString());
                     }
                     else if (DbReader["RateAmt"].ToString() != null && DbReader["RateAmt"].ToString() != string.Empty)
                     {
-                        TaxRate.Type = "RateAmt";
+                        TaxRate.Type = "$";
                         TaxRate.Rate = double.Parse(DbReader["RateAmt"].ToString());
                     }
                     TaxRates.Add(TaxRate);
@@ -2982,7 +2984,7 @@ namespace TORVORIX.Data
         /// stored in the Utility class.
         /// </summary>
         /// <returns>The amount of all cash transactions since the stored date.</returns>
-        public double? GetDailySalesTotals()
+        public double? GetDailySalesTotals(string paymentType = null)
         {
             double SalesTotal = 0.0;
             try
@@ -2998,7 +3000,8 @@ namespace TORVORIX.Data
 
                 while (DbReader.Read())
                 {
-                    SalesTotal += double.Parse(DbReader["Total"].ToString());
+                    if (paymentType == null || DbReader["PaymentType"].ToString() == paymentType)
+                        SalesTotal += double.Parse(DbReader["Total"].ToString());
                 }
 
                 return SalesTotal;

@@ -347,6 +347,8 @@ public sealed class ProductSelectionForm : Form
     // Size the columns of the grid
     private void dgvBatches_Resize(object sender, EventArgs e)
     {
+        if (dgvProducts.Columns.Count < 4)
+            return;
         dgvProducts.Columns[0].Width = (int)((double)dgvProducts.Width * .15);
         dgvProducts.Columns[1].Width = (int)((double)dgvProducts.Width * .59);
         dgvProducts.Columns[2].Width = (int)((double)dgvProducts.Width * .15);

@@ -32,7 +32,7 @@ namespace TORVORIX.Common
         private static DateTime _dbBackupTime = DateTime.Now;
         private static string _dbBackupUsername = string.Empty;
         private static string _dbBackupPassword = string.Empty;
-        private static string _country = string.Empty;
+        private static string _country = "US";
 
         public static string StoreId
         {

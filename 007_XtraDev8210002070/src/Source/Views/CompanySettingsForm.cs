@@ -49,7 +49,7 @@ public sealed partial class CompanySettingsForm : Form
 
         FillTimeComboBox();
         
-        if (Utility.GetSingleConfigurationSetting("FirstRun") == "True")
+        if (Utility.GetSingleConfigurationSetting("FirstRun") == "False")
         {
             if (_companyManager.GetCompanyInformation())
             {

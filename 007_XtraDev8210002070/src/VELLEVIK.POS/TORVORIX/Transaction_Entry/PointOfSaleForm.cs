@@ -341,6 +341,8 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 			// Update the amounts
 			UpdateAmounts(ref currentOrder);
+			if (currentOrder.Discount.Type == "%")
+				currentOrder.Discount.Type = string.Empty;
 		}
 	}
 
@@ -371,6 +373,8 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 				currentOrder.AuthorizationNumber = framoFormaPago.selectedReference;
 				currentOrder.Change = framoFormaPago.ChangeAmount;
 				currentOrder.PaymentType = framoFormaPago.selectedMethod;
+				if (framoFormaPago.selectedMethod == "Charge")
+					currentOrder.AccountNumber = customerManager.GetCustomer(framoFormaPago.customerNumber).CustomerId;
 
 				// Show the change to the cashier
 				AmountDisplayForm changeDisplayForm = new AmountDisplayForm();
@@ -581,7 +585,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 					// Ask the customer the address
 					EmailReceiptDialog frmWriteCAddress = new EmailReceiptDialog();
-					string customerEmail = customerManager.GetCustomerEmail(order.AccountNumber.ToString());
+					string customerEmail = customerManager.GetCustomerEmail(rm.GetOrderData(order).Tables[0].Rows[0]["CustomerAccount"].ToString());
 					if (customerEmail.Length > 0)
 					{
 						frmWriteCAddress.axp.Text = customerEmail;
@@ -682,7 +686,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		/* If the user has entered a value in the account textbox this value is used
 		 * to look up the order
 		 */
-		if (frmRefund.axt.ToString().Length > 0)
+		if (frmRefund.axt > 0)
 		{
 			TORVORIX.Common.Order refundOrder = orderManager.GetCompleteOrderInformation(frmRefund.axt);
 			/* Verify if the Id is valid
@@ -720,16 +724,20 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 						"TORVORIX.Reports.Templates.InvoiceFPReceipt.rdlc", "", arrayParameters);
 					reportViewerForm.ShowDialog();
 
+					List<TORVORIX.Common.Product> returnedItems = refundOrder.Items.FindAll(p => !TORVORIX.Common.Utility.refundTransactionItems.Exists(k => k.ProductId == p.ProductId));
+					double paidTotal = refundOrder.Total;
 					refundOrder.Items.Clear();
 					refundOrder.Items = TORVORIX.Common.Utility.refundTransactionItems;
 					// Update Amounts
 					UpdateAmounts(ref refundOrder);
+					UpdateAmounts(ref currentOrder);
 
 					if (!orderManager.UpdateOrder(refundOrder))
 					{
 						MessageBox.Show("Ha ocurrido un error al actualizar la orden");
 						return;
 					}
+					orderManager.RefundTransaction(refundOrder.Id, paidTotal - refundOrder.Total, frmRefund.axu);
 
 					// Print Receipt
 
@@ -739,7 +747,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 					// Update Inventory Level
 
-					foreach (TORVORIX.Common.Product p in refundOrder.Items)
+					foreach (TORVORIX.Common.Product p in returnedItems)
 					{
 						productManager.UpdateInventoryLevel(p.ProductId, p.QuantityOrdered);
 					}
@@ -833,7 +841,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		/* The filter specifies that we can only read the files of type: 
 		 * Files with the extension .dat
 		 */
-		openFileDialog1.Filter = "Archivo de Respaldo|*.dat";
+		openFileDialog1.Filter = "Archivo de Respaldo|*.dat;*.DAT";
 		openFileDialog1.CheckFileExists = true;
 		/* Determine if the application needs to prompt for a password
 		 * before the restore
@@ -891,7 +899,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			return;
 		}
 		CategoryManagerForm frmEI = new CategoryManagerForm();
-		frmEI.Text = "Información del Empleado";
+		frmEI.Text = "Categorías";
 		frmEI.ShowDialog();
 	}
 
@@ -903,7 +911,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			return;
 		}
 		DepartmentManagementForm frmEI = new DepartmentManagementForm();
-		frmEI.Text = "Personal Con Llave Electrónica";
+		frmEI.Text = "Departamentos";
 		frmEI.ShowDialog();
 	}
 
@@ -986,6 +994,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			if (currentOrder.Discount.Type == "%")
 			{
 				current.Price = current.Price * currentOrder.Discount.Amount;
+				current.ExtendedPrice = current.Price * current.QuantityOrdered;
 			}
 
 			currentOrder.SubTotal += current.Price * current.QuantityOrdered;
@@ -1008,7 +1017,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 					}
 					else
 					{
-						currentOrder.Tax += (current.Price * current.QuantityOrdered + tr.Rate);
+						currentOrder.Tax += current.QuantityOrdered * tr.Rate;
 					}
 				}
 			}
@@ -1028,10 +1037,6 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 					if (tr.Type == "%")
 					{
 						currentOrder.Tax = currentOrder.Tax - currentOrder.Discount.Amount * (tr.Rate / 100d);
-					}
-					else
-					{
-						currentOrder.Tax = currentOrder.Tax - (currentOrder.Discount.Amount - tr.Rate);
 					}
 				}
 			}

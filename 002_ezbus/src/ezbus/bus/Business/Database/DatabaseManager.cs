@@ -410,7 +410,7 @@ namespace TORVORIX.Business
         public bool BackupDatabase(string path)
         {
             // Create a file to store the backup.
-            StreamWriter sw = new StreamWriter(path, false);
+            StreamWriter sw = new StreamWriter(path + @".ezbak", false);
 
             // Get database table names.
             DataTable dtTables = _dataAccess.GetDatabaseTables();
@@ -422,9 +422,9 @@ namespace TORVORIX.Business
 
             foreach (DataRow dr in dtTables.Rows)
             {
-                if (dr[0].ToString() != @"sysdiagrams")
+                if (dr[2].ToString() != @"sysdiagrams")
                 {
-                    tables.Add(dr[0].ToString());
+                    tables.Add(dr[2].ToString());
                 }
             }
 
@@ -451,7 +451,7 @@ namespace TORVORIX.Business
                 sw.Write(@"--Table: " + tableName + Environment.NewLine);
                 sw.Flush();
                 
-                if (tableName == @"Transactions")
+                if (tableName == @"tblOrderNumbers")
                 {
                     sw.Write(@"SET IDENTITY_INSERT " + tableName + @" ON" + Environment.NewLine);
                     sw.Flush();
@@ -468,28 +468,28 @@ namespace TORVORIX.Business
             }
 
             StreamReader sr = new StreamReader(Utility.ProductKeyFile);
-            sw.Write(@"ProductKey:" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
+            sw.Write(@"EZRPOSPRODUCTKEY" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
             sr.Close();
 
             if (File.Exists(Utility.RegistrationFile))
             { 
                 sr = new StreamReader(Utility.RegistrationFile);
-                sw.Write(@"Registration:" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
+                sw.Write(@"EZRPOSREGISTRATION" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
                 sr.Close();
             }
 
             if (File.Exists(Utility.LicenseFile))
             {
                 sr = new StreamReader(Utility.LicenseFile);
-                sw.Write(@"License:" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
+                sw.Write(@"EZRPOSLICENSE" + Utility.Encryption.Decrypt(sr.ReadLine(), Utility.UtilityKey) + Environment.NewLine);
                 sr.Close();
             }
 
             sw.Close();
             sw.Dispose();
             
-            Utility.Encryption.Encrypt(Utility.BackupFolderPath, Utility.BackupFolderPath.Replace(".ezbak", ".ezef"), Utility.UtilityKey);
-            File.Delete(Utility.BackupFolderPath);
+            Utility.Encryption.Encrypt(path + @".ezbak", path, Utility.UtilityKey);
+            File.Delete(path + @".ezbak");
             
             return true;
         }
@@ -506,7 +506,7 @@ namespace TORVORIX.Business
                 {
                     try
                     {
-                        BinaryWriter writer = new BinaryWriter(File.Open(Utility.AppFolderPath + @"restore3.ezef", FileMode.CreateNew, FileAccess.ReadWrite));
+                        BinaryWriter writer = new BinaryWriter(File.Open(Utility.AppFolderPath + @"restore3.ezef", FileMode.Create, FileAccess.ReadWrite));
                         writer.Write(results);
                         writer.Close();
                         Utility.Encryption.Decrypt(Utility.AppFolderPath + @"restore3.ezef", Utility.AppFolderPath + @"tmp.ezbak", Utility.UtilityKey);
@@ -529,7 +529,15 @@ namespace TORVORIX.Business
             }
             else
             {
-                Utility.Encryption.Decrypt(Utility.RestoreDatabasePath, Utility.AppFolderPath + @"tmp.ezbak", Utility.UtilityKey);
+                try
+                {
+                    Utility.Encryption.Decrypt(Utility.RestoreDatabasePath, Utility.AppFolderPath + @"tmp.ezbak", Utility.UtilityKey);
+                }
+                catch (Exception ex)
+                {
+                    Log.Write(@"Database Restore Error: " + Environment.NewLine + ex.Message);
+                    return false;
+                }
                 Utility.RestoreDatabasePath = Utility.AppFolderPath + @"tmp.ezbak";
                 return _dataAccess.RestoreDatabase();
             }

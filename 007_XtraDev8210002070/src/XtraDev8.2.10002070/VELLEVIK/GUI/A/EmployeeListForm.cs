@@ -128,6 +128,8 @@ public sealed class EmployeeListForm : Form
 
 	private void dataGridView1_Resize(object sender, EventArgs e)
 	{
+		if (dataGridView1.Columns.Count == 0)
+			return;
 		dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
 		dataGridView1.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.DisplayedCells;
 		dataGridView1.AlternatingRowsDefaultCellStyle.BackColor = Color.SeaShell;

@@ -25,7 +25,14 @@ public sealed class UpdateForm2 : Form
 	private void NewUpdates_Load(object sender, System.EventArgs e)
 	{
 		objUpdate = UpdateManager.GetUpdateDetails();
-		webBrowser1.Url = new Uri(objUpdate.Description);
+		if (Uri.IsWellFormedUriString(objUpdate.Description, UriKind.Absolute))
+			webBrowser1.Url = new Uri(objUpdate.Description);
+		else
+		{
+			webBrowser1.Visible = false;
+			Controls.Add(new TextBox { Multiline = true, ReadOnly = true, Bounds = webBrowser1.Bounds, Text = "Versión " + objUpdate.VersionMajor + "." +
+				objUpdate.VersionMinor + "." + objUpdate.VersionRevision + "." + objUpdate.VersionBuild + "\r\n" + objUpdate.Description + "\r\n" + objUpdate.DownloadLink });
+		}
 
 		if (MessageBox.Show(this, StringLookup.ayy(214353395),
 			StringLookup.ayy(214353290), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.No)

@@ -134,7 +134,7 @@ namespace TORVORIX.Reports
             this.Visible = false;
             if (File.Exists(Application.StartupPath + @"\REPORT.xml"))
             {
-                if (this.reportType == "ORDER")
+                if (this.reportType == "ORDER" || this.reportType.Length == 0)
                 {
                     this.PrintReceipt();
                 }
@@ -459,9 +459,15 @@ namespace TORVORIX.Reports
         private int GetPageCount()
         {
             Type type = typeof(PrintPreviewControl);
-            MethodInfo info = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo info = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             info.Invoke(this.printPreviewControl, null);
-            FieldInfo info2 = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic);
+            FieldInfo info2 = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? type.GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
+            PrintController printController = this.c1Report1.Document.PrintController;
+            PreviewPrintController previewController = new PreviewPrintController();
+            this.c1Report1.Document.PrintController = previewController;
+            this.c1Report1.Document.Print();
+            this.c1Report1.Document.PrintController = printController;
+            info2.SetValue(this.printPreviewControl, previewController.GetPreviewPageInfo());
             PreviewPageInfo[] infoArray = (PreviewPageInfo[]) info2.GetValue(this.printPreviewControl);
             return infoArray.Length;
         }
@@ -481,10 +487,11 @@ namespace TORVORIX.Reports
         {
             try
             {
-                string path = Application.StartupPath + @"\temp.pdf";
+                string path = Utility.AppFolderPath + @"Temp\AutoSave.pdf";
+                Directory.CreateDirectory(Utility.AppFolderPath + "Temp");
                 FileStream output = new FileStream(path, FileMode.Create, FileAccess.Write);
                 this.Cursor = Cursors.WaitCursor;
-                this.c1Report1.RenderToStream(output, FileFormatEnum.Metafile);
+                this.c1Report1.RenderToStream(output, FileFormatEnum.PDF);
                 this.Cursor = Cursors.Default;
                 output.Close();
             }

@@ -167,7 +167,7 @@ public sealed class CategoryManagerForm : Form
         this.delete_category_btn.Name = "delete_category_btn";
         this.delete_category_btn.Size = new Size(75, 35);
         this.delete_category_btn.TabIndex = 9;
-        this.delete_category_btn.Text = "";
+        this.delete_category_btn.Text = "Eliminar";
         this.delete_category_btn.UseVisualStyleBackColor = true;
         this.delete_category_btn.Click += new EventHandler(this.delete_category_btn_Click);
         // edit_category_btn
@@ -175,7 +175,7 @@ public sealed class CategoryManagerForm : Form
         this.edit_category_btn.Name = "edit_category_btn";
         this.edit_category_btn.Size = new Size(75, 35);
         this.edit_category_btn.TabIndex = 8;
-        this.edit_category_btn.Text = "";
+        this.edit_category_btn.Text = "Editar";
         this.edit_category_btn.UseVisualStyleBackColor = true;
         this.edit_category_btn.Click += new EventHandler(this.edit_category_btn_Click);
         // close_btn
@@ -183,7 +183,7 @@ public sealed class CategoryManagerForm : Form
         this.close_btn.Name = "close_btn";
         this.close_btn.Size = new Size(75, 35);
         this.close_btn.TabIndex = 7;
-        this.close_btn.Text = "";
+        this.close_btn.Text = "Cerrar";
         this.close_btn.UseVisualStyleBackColor = true;
         this.close_btn.Click += new EventHandler(this.close_btn_Click);
         // add_category_btn
@@ -191,7 +191,7 @@ public sealed class CategoryManagerForm : Form
         this.add_category_btn.Name = "add_category_btn";
         this.add_category_btn.Size = new Size(75, 35);
         this.add_category_btn.TabIndex = 6;
-        this.add_category_btn.Text = "";
+        this.add_category_btn.Text = "Agregar";
         this.add_category_btn.UseVisualStyleBackColor = true;
         this.add_category_btn.Click += new EventHandler(this.add_category_btn_Click);
         // categories_list_box
@@ -212,7 +212,7 @@ public sealed class CategoryManagerForm : Form
         this.Controls.Add(this.categories_list_box);
         this.Name = "CategoryManagerForm";
         this.StartPosition = FormStartPosition.CenterScreen;
-        this.Text = "";
+        this.Text = "Categorías";
         this.Load += new EventHandler(this.CategoryManagerForm_Load);
         this.ResumeLayout(false);
     }
