@@ -62,13 +62,18 @@ public sealed class DatabaseConnectionForm : Form
     if (error.Length > 0)
       return error;
 
+    // The setup scripts create TORVORIXData; another database must exist already
+    error = TestConnection(server, database, userName, password);
+    if (error.Length > 0 && database != "TORVORIXData")
+      return error;
+
     Utility.SetSingleConfigurationSetting("Server", Utility.Encryption.Encrypt(server, Utility.UtilityKey));
     Utility.SetSingleConfigurationSetting("DatabaseName", Utility.Encryption.Encrypt(database, Utility.UtilityKey));
     Utility.SetSingleConfigurationSetting("UserName", Utility.Encryption.Encrypt(userName, Utility.UtilityKey));
     Utility.SetSingleConfigurationSetting("Password", Utility.Encryption.Encrypt(password, Utility.UtilityKey));
     Utility.ConnectionString = string.Empty;
 
-    if (TestConnection(server, database, userName, password).Length > 0)
+    if (error.Length > 0)
     {
       DatabaseManager databaseManager = new DatabaseManager();
       databaseManager.DatabaseType = Utility.Encryption.Encrypt("Server", Utility.UtilityKey);

@@ -233,9 +233,17 @@ namespace C1.Win.C1Report
 
         private void Document_PrintPage(object sender, PrintPageEventArgs e)
         {
-            e.Graphics.PageUnit = GraphicsUnit.Point;
-            using (Font regular = new Font(FontFamily.GenericSansSerif, _fontSize))
-            using (Font bold = new Font(FontFamily.GenericSansSerif, _fontSize, FontStyle.Bold))
+            // Mono lays text out in points wrongly on preview pages: there the points are scaled to the page's 1/100 inch
+            float fontSize = _fontSize;
+            if (((PrintDocument)sender).PrintController is PreviewPrintController)
+            {
+                e.Graphics.ScaleTransform(100f / 72, 100f / 72);
+                fontSize = _fontSize * 72 / e.Graphics.DpiY;
+            }
+            else
+                e.Graphics.PageUnit = GraphicsUnit.Point;
+            using (Font regular = new Font(FontFamily.GenericSansSerif, fontSize))
+            using (Font bold = new Font(FontFamily.GenericSansSerif, fontSize, FontStyle.Bold))
                 foreach (Item i in _printing.Items.FindAll(i => i.Page == _page))
                     e.Graphics.DrawString(i.Text, i.Bold ? bold : regular, Brushes.Black, new RectangleF(i.X, i.Y, i.Width, _printing.Line),
                         new StringFormat(StringFormatFlags.NoWrap) { Alignment = i.Align == "Right" ? StringAlignment.Far : i.Align == "Center" ? StringAlignment.Center : StringAlignment.Near });

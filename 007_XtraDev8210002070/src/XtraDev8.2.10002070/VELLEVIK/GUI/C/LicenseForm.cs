@@ -73,7 +73,7 @@ public sealed class LicenseForm : Form
 		{
 			System.Windows.Forms.MessageBox.Show(StringLookup.ayy(214314920));
 
-			Process.Start(StringLookup.ayy(214314767));
+			try { Process.Start(StringLookup.ayy(214314767)); } catch (System.ComponentModel.Win32Exception) { MessageBox.Show(StringLookup.ayy(214314767)); }
 		}
 		else
 		{
@@ -81,7 +81,7 @@ public sealed class LicenseForm : Form
 				StringLookup.ayy(214314119),
 				StringLookup.ayy(214314059), MessageBoxButtons.OK, MessageBoxIcon.Information);
 
-			Process.Start(url);
+			try { Process.Start(url); } catch (System.ComponentModel.Win32Exception) { MessageBox.Show(url); }
 		}
 	}
 

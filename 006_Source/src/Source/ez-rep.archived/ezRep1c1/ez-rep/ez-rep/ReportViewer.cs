@@ -81,14 +81,14 @@ namespace TORVORIX.Reports
             this.btnPrint.TabIndex = 3;
             this.btnPrint.Text = "Print";
             this.btnPrint.UseVisualStyleBackColor = true;
-            this.btnPrint.Click += new EventHandler(this.btnClose_Click);
+            this.btnPrint.Click += new EventHandler(this.btnPrint_Click);
             this.btnClose.Location = new Point(0x268, 0x211);
             this.btnClose.Name = "btnClose";
             this.btnClose.Size = new Size(0x4b, 0x17);
             this.btnClose.TabIndex = 2;
             this.btnClose.Text = "Close";
             this.btnClose.UseVisualStyleBackColor = true;
-            this.btnClose.Click += new EventHandler(this.btnPrint_Click);
+            this.btnClose.Click += new EventHandler(this.btnClose_Click);
             this.printPreviewControl.Location = new Point(12, 12);
             this.printPreviewControl.Name = "printPreviewControl";
             this.printPreviewControl.Size = new Size(760, 0x1f6);
