@@ -69,7 +69,7 @@ public sealed class AmountDisplayForm : Form
         this.close_btn.Name = "close_btn";
         this.close_btn.Size = new Size(75, 23);
         this.close_btn.TabIndex = 278;
-        this.close_btn.Text = "";
+        this.close_btn.Text = "Aceptar";
         this.close_btn.UseVisualStyleBackColor = true;
         this.close_btn.Click += new EventHandler(this.ok_btn_Click);
         // form
@@ -82,7 +82,7 @@ public sealed class AmountDisplayForm : Form
         this.Icon = ((Icon)(resources.GetObject("$this.Icon")));
         this.Name = "AmountDisplayForm";
         this.StartPosition = FormStartPosition.CenterScreen;
-        this.Text = "";
+        this.Text = "Monto";
         this.Load += new EventHandler(this.AmountDisplayForm_Load);
         this.ResumeLayout(false);
         this.PerformLayout();

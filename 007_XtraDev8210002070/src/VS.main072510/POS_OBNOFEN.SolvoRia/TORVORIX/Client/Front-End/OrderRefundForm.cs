@@ -175,13 +175,13 @@ public sealed class OrderRefundForm : Form
         this.info_label.Name = "info_label";
         this.info_label.Size = new Size(289, 37);
         this.info_label.TabIndex = 1;
-        this.info_label.Text = "";
+        this.info_label.Text = "Marque los artículos que el cliente devuelve.";
         // ok_btn
         this.ok_btn.Location = new Point(142, 189);
         this.ok_btn.Name = "ok_btn";
         this.ok_btn.Size = new Size(75, 23);
         this.ok_btn.TabIndex = 2;
-        this.ok_btn.Text = "";
+        this.ok_btn.Text = "Aceptar";
         this.ok_btn.UseVisualStyleBackColor = true;
         this.ok_btn.Click += new EventHandler(this.ok_btn_Click);
         // cancel_btn
@@ -189,7 +189,7 @@ public sealed class OrderRefundForm : Form
         this.cancel_btn.Name = "cancel_btn";
         this.cancel_btn.Size = new Size(75, 23);
         this.cancel_btn.TabIndex = 3;
-        this.cancel_btn.Text = "";
+        this.cancel_btn.Text = "Cancelar";
         this.cancel_btn.UseVisualStyleBackColor = true;
         this.cancel_btn.Click += new EventHandler(this.cancel_btn_Click);
         // items_data_grid_view
@@ -215,7 +215,7 @@ public sealed class OrderRefundForm : Form
         this.refund_column.Width = 43;
         // product_id_column
         this.product_id_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.product_id_column.HeaderText = "";
+        this.product_id_column.HeaderText = "Código";
         this.product_id_column.Name = "product_id_column";
         this.product_id_column.ReadOnly = true;
         this.product_id_column.Width = 59;
@@ -238,7 +238,7 @@ public sealed class OrderRefundForm : Form
         this.price_column.Width = 56;
         // extended_price_column
         this.extended_price_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.extended_price_column.HeaderText = "";
+        this.extended_price_column.HeaderText = "Importe";
         this.extended_price_column.Name = "extended_price_column";
         this.extended_price_column.Width = 96;
         // form
@@ -252,7 +252,7 @@ public sealed class OrderRefundForm : Form
         this.Controls.Add(this.info_label);
         this.Name = "OrderRefundForm";
         this.StartPosition = FormStartPosition.CenterScreen;
-        this.Text = "";
+        this.Text = "Devolución de Artículos";
         this.Load += new EventHandler(this.OrderRefundForm_Load);
         ((ISupportInitialize)(this.items_data_grid_view)).EndInit();
         this.ResumeLayout(false);
