@@ -38,10 +38,18 @@ public sealed class DatabaseConnectionForm : Form
   /// </summary>
   public static string TestConnection(string server, string database, string userName, string password)
   {
+    return TestConnection("Data Source=" + server + ";Initial Catalog=" + database +
+      ";User ID=" + userName + ";Password=" + password + ";Connect Timeout=10;");
+  }
+
+  /// <summary>
+  /// Tries to open a connection string, such as the saved one; returns the error, or an empty string.
+  /// </summary>
+  public static string TestConnection(string connectionString)
+  {
     try
     {
-      using (SqlConnection connection = new SqlConnection("Data Source=" + server + ";Initial Catalog=" + database +
-        ";User ID=" + userName + ";Password=" + password + ";Connect Timeout=10;"))
+      using (SqlConnection connection = new SqlConnection(connectionString))
       {
         connection.Open();
       }

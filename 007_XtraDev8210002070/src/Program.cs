@@ -14,12 +14,23 @@ internal static class Program
     Application.EnableVisualStyles();
     Application.SetCompatibleTextRenderingDefault(false);
 
-    // The database server is chosen on the first start
+    // The database server is chosen on the first start, and corrected when the saved connection cannot be opened
     if (Utility.ConnectionString.Length == 0)
     {
       new SettingsForm().ShowDialog();
       if (new DatabaseConnectionForm().ShowDialog() != DialogResult.OK)
         return;
+    }
+    else
+    {
+      string connectionError = DatabaseConnectionForm.TestConnection(Utility.ConnectionString);
+      if (connectionError.Length > 0)
+      {
+        MessageBox.Show("No se pudo abrir la base de datos:\r\n" + connectionError, "Conexión a la Base de Datos",
+          MessageBoxButtons.OK, MessageBoxIcon.Error);
+        if (new DatabaseConnectionForm().ShowDialog() != DialogResult.OK)
+          return;
+      }
     }
 
     // Registered, trial or invalid licence

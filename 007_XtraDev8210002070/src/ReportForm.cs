@@ -74,8 +74,20 @@ public sealed class ReportForm : Form
       return;
     }
 
+    List<DataObjects.Parameter> parms = GetParameters(dtpFrom.Value, dtpTo.Value);
+    // A customer statement is printed for one account, asked as Reports > Customer Report does
+    if (reportManager.GetReportList("Clientes").Contains(lstReports.SelectedItem.ToString()))
+    {
+      new CustomerAccountForm().ShowDialog();
+      if (Utility.CustomerAccount.Length == 0)
+        return;
+      parms.Add(new DataObjects.Parameter());
+      parms[2].Name = "AccountNumber";
+      parms[2].Value = Utility.CustomerAccount;
+    }
+
     TORVORIX.Reports.ReportViewer reportViewerForm = new TORVORIX.Reports.ReportViewer(null, lstReports.SelectedItem.ToString(),
-      "REPORT", GetParameters(dtpFrom.Value, dtpTo.Value));
+      "REPORT", parms);
     reportViewerForm.ShowDialog();
   }
 

@@ -209,6 +209,7 @@ namespace TORVORIX.Tests
                 Task<string> received = Task.Run(() => ReceiveOne(listener));
                 Assert.Equal("Success", new ReceiptManager().SendEmailWithAttachment(address, "tienda@example.com", "127.0.0.1",
                     ((IPEndPoint)listener.LocalEndpoint).Port, "", "", false, "Comprobante", "Gracias", "PDF", pdf));
+                File.WriteAllBytes(pdf, File.ReadAllBytes(pdf)); // the next receipt is written there
                 Match attachment = Regex.Match(received.Result, @"(?i)content-disposition: attachment[^\r\n]*\r\n(?:[^\r\n]+\r\n)*\r\n([A-Za-z0-9+/=\r\n]+)");
                 Assert.Equal(File.ReadAllBytes(pdf), Convert.FromBase64String(attachment.Groups[1].Value.Replace("\r\n", string.Empty)));
                 Assert.Contains("To: " + address, received.Result);

@@ -120,7 +120,7 @@ namespace TORVORIX.Tests
         }
 
         // A minimal SMTP receiver: answers every command and notes the recipients.
-        private static void Receive(TcpListener listener, List<string> recipients)
+        internal static void Receive(TcpListener listener, List<string> recipients)
         {
             try
             {

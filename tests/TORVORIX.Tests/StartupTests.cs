@@ -44,6 +44,7 @@ namespace TORVORIX.Tests
             Assert.True(File.Exists(Utility.ProductKeyFile) && File.Exists(Utility.RegistrationFile));
 
             Sell();
+            Assert.Equal(left - 1, Utility.TrialTransactionsLeft);
             Utility.TrialTransactionsLeft = Utility.TrialTransactions;
             Assert.Null(new RegistrationManager().ValidateRegistration(true));
             Assert.Equal(left - 1, Utility.TrialTransactionsLeft);
@@ -62,6 +63,22 @@ namespace TORVORIX.Tests
             File.WriteAllText(Utility.LicenseFile, Utility.Encryption.Encrypt("2693597049120", Utility.UtilityKey));
             Assert.False(new RegistrationManager().ValidateRegistration(true));
             Assert.False(File.Exists(Utility.LicenseFile));
+        }
+
+        [Fact]
+        public void SavedConnectionToAMissingDatabaseIsFoundBeforeTheLicenceCheck()
+        {
+            string database = Utility.GetSingleConfigurationSetting("DatabaseName");
+            Utility.SetSingleConfigurationSetting("DatabaseName", Utility.Encryption.Encrypt("TORVORIXMovida", Utility.UtilityKey));
+            try
+            {
+                Assert.Contains("TORVORIXMovida", DatabaseConnectionForm.TestConnection(Utility.ConnectionString));
+            }
+            finally
+            {
+                Utility.SetSingleConfigurationSetting("DatabaseName", database);
+            }
+            Assert.Equal(string.Empty, DatabaseConnectionForm.TestConnection(Utility.ConnectionString));
         }
 
         [Fact]

@@ -258,7 +258,7 @@ namespace MelviVia
         public static void Encrypt(string fileIn, string fileOut, string Password)
         {
             FileStream fsIn = new FileStream(fileIn, FileMode.Open, FileAccess.Read);
-            FileStream fsOut = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fsOut = new FileStream(fileOut, FileMode.Create, FileAccess.Write);
 
             byte[] saltBytes = {0x01, 0x02, 0x03, 0x04, 
                                 0x05, 0x06, 0x07, 0x08, 
@@ -339,7 +339,7 @@ namespace MelviVia
         public static void Decrypt(string fileIn, string fileOut, string Password)
         {
             FileStream fsIn = new FileStream(fileIn, FileMode.Open, FileAccess.Read);
-            FileStream fsOut = new FileStream(fileOut, FileMode.OpenOrCreate, FileAccess.Write);
+            FileStream fsOut = new FileStream(fileOut, FileMode.Create, FileAccess.Write);
 
             byte[] saltBytes = {0x01, 0x02, 0x03, 0x04, 
                                 0x05, 0x06, 0x07, 0x08, 
@@ -550,6 +550,10 @@ namespace MelviVia
                     //Recepients
                     foreach (string tAddr in ToAddress)
                         myMessage.To.Add(tAddr);
+                    foreach (string cAddr in Cc)
+                        myMessage.CC.Add(cAddr);
+                    foreach (string bAddr in Bcc)
+                        myMessage.Bcc.Add(bAddr);
 
                     myMessage.From = new MailAddress(FromAddress);
 

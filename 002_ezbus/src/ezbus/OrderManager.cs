@@ -14,7 +14,11 @@ namespace TORVORIX.Business
 
         public bool CompleteTransaction(ref Order order)
         {
-            return _DataAccess.InsertNewTransaction(ref order);
+            // Each completed sale uses one of the sales of a trial copy
+            if (!_DataAccess.InsertNewTransaction(ref order))
+                return false;
+            Utility.TrialTransactionsLeft--;
+            return true;
         }
 
         public List<string> GetPaymentTypes()

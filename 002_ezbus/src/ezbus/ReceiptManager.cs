@@ -56,6 +56,9 @@ namespace TORVORIX.Business
                     objSMTPClient.Credentials = objCredential;
                 }
                 objSMTPClient.Send(objMailMessage);
+                // Release the message and its attachment's file for the next receipt (Mono's message does not release it)
+                objMailMessage.Attachments.Dispose();
+                objMailMessage.Dispose();
 
                 return "Success";
             }

@@ -338,7 +338,6 @@ namespace TORVORIX.Common
 
             public static void Encrypt(string fileIn, string fileOut, string password)
             {
-                File.Delete(fileOut);
                 MelviVia.Utilities.Encrypt(fileIn, fileOut, password);
             }
 
@@ -351,7 +350,6 @@ namespace TORVORIX.Common
 
             public static void Decrypt(string fileIn, string fileOut, string password)
             {
-                File.Delete(fileOut);
                 MelviVia.Utilities.Decrypt(fileIn, fileOut, password);
             }
         }

@@ -97,7 +97,7 @@ partial class PointOfSaleForm
         this.voidItemButton.Name = "logoutButton";
         this.voidItemButton.Size = new System.Drawing.Size(84, 45);
         this.voidItemButton.TabIndex = 306;
-        this.voidItemButton.Text = "Cerrar";
+        this.voidItemButton.Text = "Quitar Item";
         this.voidItemButton.UseVisualStyleBackColor = false;
         this.voidItemButton.Click += new System.EventHandler(this.voidItemButton_Click);
         // 
@@ -125,7 +125,7 @@ partial class PointOfSaleForm
         this.SearchButton.Name = "voidItemButton";
         this.SearchButton.Size = new System.Drawing.Size(84, 45);
         this.SearchButton.TabIndex = 302;
-        this.SearchButton.Text = "Quitar Item";
+        this.SearchButton.Text = "Busqueda";
         this.SearchButton.UseVisualStyleBackColor = false;
         this.SearchButton.Click += new System.EventHandler(this.lookUpButton_Click);
         // 
@@ -139,7 +139,7 @@ partial class PointOfSaleForm
         this.newProductButton.Name = "discountTransactionButton";
         this.newProductButton.Size = new System.Drawing.Size(88, 48);
         this.newProductButton.TabIndex = 301;
-        this.newProductButton.Text = "Anular";
+        this.newProductButton.Text = "Nuevo Producto";
         this.newProductButton.UseVisualStyleBackColor = false;
         this.newProductButton.Click += new System.EventHandler(this.newProductButton_Click);
         // 
@@ -196,7 +196,7 @@ partial class PointOfSaleForm
         this.logoutButton.Name = "voidTransactionButton";
         this.logoutButton.Size = new System.Drawing.Size(88, 48);
         this.logoutButton.TabIndex = 295;
-        this.logoutButton.Text = "Corrección";
+        this.logoutButton.Text = "Cerrar";
         this.logoutButton.UseVisualStyleBackColor = false;
         this.logoutButton.Click += new System.EventHandler(this.logoutButton_Click);
         // 
@@ -210,7 +210,7 @@ partial class PointOfSaleForm
         this.clearTransactionButton.Name = "additemButton";
         this.clearTransactionButton.Size = new System.Drawing.Size(88, 48);
         this.clearTransactionButton.TabIndex = 294;
-        this.clearTransactionButton.Text = "Añadir Items";
+        this.clearTransactionButton.Text = "Anular";
         this.clearTransactionButton.UseVisualStyleBackColor = false;
         this.clearTransactionButton.Click += new System.EventHandler(this.clearTransactionButton_Click);
         // 
@@ -224,7 +224,7 @@ partial class PointOfSaleForm
         this.paymentButton.Name = "printReceiptButton";
         this.paymentButton.Size = new System.Drawing.Size(152, 48);
         this.paymentButton.TabIndex = 296;
-        this.paymentButton.Text = "Imprimir";
+        this.paymentButton.Text = "Forma de Pago";
         this.paymentButton.UseVisualStyleBackColor = false;
         this.paymentButton.Click += new System.EventHandler(this.TransactionPaymentButton_Click);
         // 
@@ -238,7 +238,7 @@ partial class PointOfSaleForm
         this.addItemButton.Name = "lookUpButton";
         this.addItemButton.Size = new System.Drawing.Size(84, 45);
         this.addItemButton.TabIndex = 293;
-        this.addItemButton.Text = "Busqueda";
+        this.addItemButton.Text = "Añadir Items";
         this.addItemButton.UseVisualStyleBackColor = false;
         this.addItemButton.Click += new System.EventHandler(this.AddItemButton_Click);
         // 
@@ -252,7 +252,7 @@ partial class PointOfSaleForm
         this.timeInButton.Name = "paymentButton";
         this.timeInButton.Size = new System.Drawing.Size(88, 48);
         this.timeInButton.TabIndex = 292;
-        this.timeInButton.Text = "Forma de Pago";
+        this.timeInButton.Text = "Reloj-Entrada";
         this.timeInButton.UseVisualStyleBackColor = false;
         this.timeInButton.Click += new System.EventHandler(this.timeInButton_Click);
         // 

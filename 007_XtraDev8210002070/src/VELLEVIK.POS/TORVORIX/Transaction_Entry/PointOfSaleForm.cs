@@ -70,6 +70,21 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			sr.Dispose();
 		}
 
+		/* Restore the size and the position of the window of the last session,
+		 * or maximize it when there is none
+		 */
+		string positionPath = TORVORIX.Common.Utility.AppFolderPath + "Position.dat";
+		if (File.Exists(positionPath))
+		{
+			string[] position = File.ReadAllLines(positionPath);
+			string[] location = position[2].Trim('{', '}').Split(',');
+			this.StartPosition = FormStartPosition.Manual;
+			this.Size = new System.Drawing.Size(int.Parse(position[0]), int.Parse(position[1]));
+			this.Location = new System.Drawing.Point(int.Parse(location[0].Substring(2)), int.Parse(location[1].Substring(2)));
+		}
+		else
+			this.WindowState = FormWindowState.Maximized;
+
 		if (Directory.Exists(TORVORIX.Common.Utility.AppFolderPath + "Temp\\"))
 			Directory.Delete(TORVORIX.Common.Utility.AppFolderPath + "Temp\\", true);
 
@@ -356,6 +371,14 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 	private void TransactionPaymentButton_Click(object sender, System.EventArgs e)
 	{
+		// A trial copy takes no payment once its trial sales are used up
+		if (!TORVORIX.Common.Utility.ProgramIsRegistered && TORVORIX.Common.Utility.TrialTransactionsLeft <= 0)
+		{
+			LicenseForm licenseForm = new LicenseForm();
+			licenseForm.ShowDialog();
+			return;
+		}
+
 		if (listView1.Items.Count != 0)
 		{
 			/* Send the grand total amount and the customer account

@@ -210,7 +210,7 @@ public sealed class OrderRefundForm : Form
         this.items_data_grid_view.TabIndex = 4;
         // refund_column
         this.refund_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.refund_column.HeaderText = "refund_column";
+        this.refund_column.HeaderText = "Devolver";
         this.refund_column.Name = "refund_column";
         this.refund_column.Width = 43;
         // product_id_column
@@ -221,18 +221,18 @@ public sealed class OrderRefundForm : Form
         this.product_id_column.Width = 59;
         // description_column
         this.description_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.description_column.HeaderText = "description_column";
+        this.description_column.HeaderText = "Descripción";
         this.description_column.Name = "description_column";
         this.description_column.ReadOnly = true;
         this.description_column.Width = 85;
         // quantity_column
         this.quantity_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.quantity_column.HeaderText = "quantity_column";
+        this.quantity_column.HeaderText = "Cantidad";
         this.quantity_column.Name = "quantity_column";
         this.quantity_column.Width = 48;
         // price_column
         this.price_column.AutoSizeMode = DataGridViewAutoSizeColumnMode.DisplayedCells;
-        this.price_column.HeaderText = "price_column";
+        this.price_column.HeaderText = "Precio";
         this.price_column.Name = "price_column";
         this.price_column.ReadOnly = true;
         this.price_column.Width = 56;
