@@ -66,7 +66,7 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
-        public void SavedConnectionToAMissingDatabaseIsFoundBeforeTheLicenceCheck()
+        public void SavedConnectionToAMissingDatabaseDoesNotOpen()
         {
             string database = Utility.GetSingleConfigurationSetting("DatabaseName");
             Utility.SetSingleConfigurationSetting("DatabaseName", Utility.Encryption.Encrypt("TORVORIXMovida", Utility.UtilityKey));
