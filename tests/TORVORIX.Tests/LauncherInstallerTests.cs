@@ -84,5 +84,20 @@ namespace TORVORIX.Tests
                 }
             }
         }
+
+        [Fact]
+        public void LauncherWaitsForThePatcherAndReportsOneThatCannotStart()
+        {
+            string app = NewFolder(), cmd = app + "/cmd";
+            File.WriteAllText(cmd, "#!/bin/sh\nsleep 1\necho \"$@\" > " + app + "/ran\n");
+            Process.Start(new ProcessStartInfo("chmod", "+x " + cmd) { UseShellExecute = false }).WaitForExit();
+            MethodInfo install = typeof(UpdateForm).GetMethod("DoInstallation", BindingFlags.NonPublic | BindingFlags.Instance);
+            UpdateForm form = new UpdateForm();
+
+            // the setup mode starts the program with its arguments apart and waits for it
+            Assert.True((bool)install.Invoke(form, new object[] { cmd, "/c Patcher.exe", true }));
+            Assert.Equal("/c Patcher.exe\n", File.ReadAllText(app + "/ran"));
+            Assert.False((bool)install.Invoke(form, new object[] { app + "/var/Patcher.exe", "/Silent", false }));
+        }
     }
 }

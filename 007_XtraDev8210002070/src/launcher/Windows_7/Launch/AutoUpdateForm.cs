@@ -85,8 +85,12 @@ public sealed class UpdateForm : Form
             listBox1.Items.Add("Extracted: Patcher.exe");
             listBox1.Update();
         }
-        MessageBox.Show("Update available.");
-        ApplyUpdate("OK");
+        if (updateConfigExecuted)
+        {
+            MessageBox.Show("Update available.");
+            ApplyUpdate("OK");
+        }
+        btnOk.Enabled = true;
     }
 
     private void Update(double Check_x64)
@@ -212,18 +216,18 @@ public sealed class UpdateForm : Form
         if (amBtn == "OK")
         {
             
-            if (File.Exists(Application.StartupPath + @"\EZRPOS.AutoUpdate.exe"))
+            if (File.Exists(Application.StartupPath + @"\var\patcher_64.exe"))
             {
-                patcher = "\\patcher.exe";
+                patcher = "patcher_64.exe";
             }
-            if (File.Exists(Application.StartupPath + @"\EZRPOS.AutoUpdate.exe"))
+            if (File.Exists(Application.StartupPath + @"\var\Patcher.exe"))
             {
-                patcher = "\\Patcher.exe";
+                patcher = "Patcher.exe";
             }
 
             if (updateConfigExecuted)
             {
-                DoInstallation(@"cmd /c " + patcher, @"", true);
+                DoInstallation("cmd", "/c \"\"" + Application.StartupPath + @"\var\" + patcher + "\"\"", true); // cmd /c drops the outer pair of quotes
             }
             else
             {
@@ -248,7 +252,7 @@ public sealed class UpdateForm : Form
         this.Visible = true;
         Activate();
 
-        if (File.Exists("Patcher.exe"))
+        if (File.Exists(Application.StartupPath + @"\var\Patcher.exe"))
         {
             patcher = "Patcher.exe";
         }
@@ -257,7 +261,7 @@ public sealed class UpdateForm : Form
             patcher = "patcher_64.exe";
         }
 
-        DoInstallation(Application.StartupPath + @"\var\" + patcher, @"/Silent", false);
+        bool installed = DoInstallation(Application.StartupPath + @"\var\" + patcher, @"/Silent", false);
         if (Utility.IsRebootRequired())
         {
             MessageBox.Show("Please Click OK to reboot your computer.", "TORVORIX Thick Client Update", MessageBoxButtons.OK, MessageBoxIcon.Information);
@@ -265,18 +269,18 @@ public sealed class UpdateForm : Form
             Application.Exit();
         }
        
-        MessageBox.Show("Click OK to Close & Export Advertisements", "TORVORIX Thick Client Update", MessageBoxButtons.OK, MessageBoxIcon.Asterisk);
+        MessageBox.Show(installed ? "Click OK to Close & Export Advertisements" : "Unexpected error occurred during update.", "TORVORIX Thick Client Update", MessageBoxButtons.OK, installed ? MessageBoxIcon.Asterisk : MessageBoxIcon.Error);
         btnOk.Enabled = true;
     }
 
-    private void DoInstallation(string programPath, string finalPath, bool IssSetup)
+    private bool DoInstallation(string programPath, string finalPath, bool IssSetup)
     {
         try
         {
             Process patchProcess;
             if (IssSetup)
             {
-                patchProcess = Process.Start(programPath + @" " + finalPath);
+                patchProcess = Process.Start(programPath, finalPath);
             }
             else
             {
@@ -293,12 +297,14 @@ public sealed class UpdateForm : Form
                 patchProcess = Process.Start(processInfo);
             }
 
-            var output = patchProcess.StandardOutput;
+            var output = IssSetup ? null : patchProcess.StandardOutput;
             patchProcess.WaitForExit();
+            return true;
         }
         catch (Exception ex)
         {
             Log.Write("Failed to execute " + programPath + Environment.NewLine + Environment.NewLine + ex.Message);
+            return false;
         }
     }
 
@@ -395,6 +401,7 @@ public sealed class UpdateForm : Form
         catch (Exception ex)
         {
             MessageBox.Show(ex.Message);
+            updateConfigExecuted = false;
         }
     }
 
