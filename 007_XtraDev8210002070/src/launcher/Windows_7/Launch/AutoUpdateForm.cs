@@ -338,14 +338,16 @@ public sealed class UpdateForm : Form
         string[] downloadFiles;
         StringBuilder result = new StringBuilder();
         FtpWebRequest reqFTP;
+        WebResponse response = null;
+        StreamReader reader = null;
         try
         {
             reqFTP = (FtpWebRequest)FtpWebRequest.Create(new Uri("ftp://updates.example" + "/setup/torvorix/hotfix/"));
             reqFTP.UseBinary = true;
             reqFTP.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
             reqFTP.Method = WebRequestMethods.Ftp.ListDirectory;
-            WebResponse response = reqFTP.GetResponse();
-            StreamReader reader = new StreamReader(response.GetResponseStream());
+            response = reqFTP.GetResponse();
+            reader = new StreamReader(response.GetResponseStream());
             string line = reader.ReadLine();
             while (line != null)
             {
@@ -360,6 +362,8 @@ public sealed class UpdateForm : Form
         }
         catch (Exception ex)
         {
+            if (reader != null) reader.Close();
+            if (response != null) response.Close();
             MessageBox.Show(ex.Message);
             downloadFiles = null;
         }
@@ -368,14 +372,16 @@ public sealed class UpdateForm : Form
 
     private void Download(string path, string fileName)
     {
+        FileStream fs = null;
+        FtpWebResponse response = null;
         try
         {
-            FileStream fs = new FileStream(path + @"\var\" + fileName, FileMode.Create);
+            fs = new FileStream(path + @"\var\" + fileName, FileMode.Create);
             FtpWebRequest ftpRequest = (FtpWebRequest)WebRequest.Create(new Uri("ftp://updates.example" + "/setup/torvorix/hotfix/" + fileName));
             ftpRequest.Method = WebRequestMethods.Ftp.DownloadFile;
             ftpRequest.UseBinary = true;
             ftpRequest.Credentials = new NetworkCredential("<ftp-user>", "<ftp-password>");
-            FtpWebResponse response = (FtpWebResponse)ftpRequest.GetResponse();
+            response = (FtpWebResponse)ftpRequest.GetResponse();
             Stream ftpStream = response.GetResponseStream();
             long cl = response.ContentLength;
             int bufferSize = 2048;
@@ -400,6 +406,8 @@ public sealed class UpdateForm : Form
         }
         catch (Exception ex)
         {
+            if (fs != null) fs.Close();
+            if (response != null) response.Close();
             MessageBox.Show(ex.Message);
             updateConfigExecuted = false;
         }
