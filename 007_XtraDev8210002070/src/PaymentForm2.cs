@@ -87,11 +87,10 @@ public sealed class PaymentForm2 : Form
   private void button_Click(object sender, EventArgs e)
   {
     Button btn = (Button)sender;
-    if (txtAmtTend.Text.Length > 0 || btn.Text.ToLower() == "cancel")
+    if (Utility.ValidateDoubleData(txtAmtTend.Text).HasValue || btn.Text.ToLower() == "cancel")
     {
       switch (btn.Text.ToLower())
       {
-        case "cash":
         case "visa":
         case "master":
         case "amex":
@@ -105,11 +104,14 @@ public sealed class PaymentForm2 : Form
           }
           break;
 
+        case "cash":
         case "cheque":
         case "gc":
         case "other":
           ChangeAmount = double.Parse(txtAmtTend.Text) - double.Parse(Utility.ConvertForeignMoney(lblTotal.Text.Replace("P ", string.Empty)));
-          IsPaymentCompleted = true;
+          IsPaymentCompleted = ChangeAmount >= 0;
+          if (!IsPaymentCompleted)
+            ChangeAmount = 0;
           break;
 
         case "charge":
@@ -142,14 +144,7 @@ public sealed class PaymentForm2 : Form
           break;
 
         case "cancel":
-          PaymentForm2 paymentForm = new PaymentForm2();
-          paymentForm.TotalDue = TotalDue;
-          paymentForm.ShowDialog();
-          if (paymentForm.IsPaymentCompleted)
-          {
-            ChangeAmount = paymentForm.ChangeAmount;
-            IsPaymentCompleted = true;
-          }
+          Close();
           break;
       }
 

@@ -174,6 +174,22 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void ChequeShortOfTheTotalIsRefusedAndMoreGivesTheChange()
+        {
+            PaymentForm2 payment = new PaymentForm2();
+            payment.TotalDue = 32.5;
+            Call(payment, "PaymentForm2_Load", null, EventArgs.Empty);
+            Member<TextBox>(payment, "txtAmtTend").Text = "30";
+            Call(payment, "button_Click", Member<Button>(payment, "btnCheque"), EventArgs.Empty);
+            Assert.False(payment.IsPaymentCompleted);
+
+            Member<TextBox>(payment, "txtAmtTend").Text = "40";
+            Call(payment, "button_Click", Member<Button>(payment, "btnCheque"), EventArgs.Empty);
+            Assert.True(payment.IsPaymentCompleted);
+            Assert.Equal(7.5, payment.ChangeAmount, 6);
+        }
+
+        [Fact]
         public void ReceiptIsRenderedToPdfWithTheOrderLines()
         {
             string coffee = NewProduct("Cafe molido", 10, 20, true), milk = NewProduct("Leche entera", 2.5, 50, false);
