@@ -229,7 +229,6 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			if (currentProduct.QuantityOnHand < int.Parse(quantityTextBox.Text))
 			{
 				MessageBox.Show(this, "Hay menos artículos en el inventario que lo que se intenta vender. La transacción procederá pero por favor revise los niveles de inventario");
-				return;
 			}
 			currentProduct.QuantityOrdered = int.Parse(quantityTextBox.Text);
 			currentProduct.ExtendedPrice = (currentProduct.QuantityOrdered * currentProduct.Price);
