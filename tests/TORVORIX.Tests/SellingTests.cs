@@ -297,6 +297,7 @@ namespace TORVORIX.Tests
             refund.Items = Utility.refundTransactionItems;
             object[] args = { refund };
             Call(form, "UpdateAmounts", args);
+            Assert.Equal(paid - refund.Total, pick.refundTotal, 2);
             Assert.True(orders.UpdateOrder(refund));
             Assert.True(orders.RefundTransaction(refund.Id, paid - refund.Total, false));
             foreach (Product p in returned)
@@ -334,6 +335,15 @@ namespace TORVORIX.Tests
                 Call(form, "UpdateAmounts", sale);
                 Assert.Equal(tax + 20 * 0.02 + 2 * 0.5, sale.Tax, 6);
                 Assert.Equal(30 + sale.Tax, sale.Total, 6);
+
+                // A refund of the taxed item gives back its price and the same taxes
+                OrderRefundForm pick = new OrderRefundForm();
+                pick.orderId = Complete(sale).Invoice;
+                Call(pick, "OrderRefundForm_Load", null, EventArgs.Empty);
+                foreach (DataGridViewRow row in Member<DataGridView>(pick, "items_data_grid_view").Rows)
+                    row.Cells[0].Value = (string)row.Cells[1].Value == coffee;
+                Call(pick, "ok_btn_Click", null, EventArgs.Empty);
+                Assert.Equal(sale.Total - 10, pick.refundTotal, 6);
             }
             finally
             {

@@ -66,6 +66,7 @@ public sealed class OrderRefundForm : Form
   
     private void ok_btn_Click(object sender, EventArgs e)
     {
+        Utility.refundTransactionItems.Clear();
         // Read all the checked products
         foreach (DataGridViewRow dr in items_data_grid_view.Rows)
         {
@@ -75,29 +76,27 @@ public sealed class OrderRefundForm : Form
                 // Cell[1] is the product ID
                 if (productmanager.CheckProductIsTaxable(dr.Cells[1].Value.ToString()))
                 {
-                    refundTotal += double.Parse(dr.Cells[3].Value.ToString()) 
+                    refundTotal += double.Parse(dr.Cells[5].Value.ToString()) 
                         + (Settings.TaxRate / 100d
-                        * double.Parse(dr.Cells[3].Value.ToString()));
+                        * double.Parse(dr.Cells[5].Value.ToString()));
 
                     foreach (TaxRate tr1 in companymanager.GetAdditionalTaxRates())
                     {
                         if (tr1.Type == Resources.GetString(Prompts.FIXEDAMOUNT))
                         {
-                            refundTotal += double.Parse(dr.Cells[3].Value.ToString())
-                               + ((tr1.Rate / 100d)
-                               * double.Parse(dr.Cells[3].Value.ToString()));
+                            refundTotal += tr1.Rate
+                               * double.Parse(dr.Cells[3].Value.ToString());
                         }
                         else
                         {
-                            refundTotal += double.Parse(dr.Cells[3].Value.ToString())
-                               + (tr1.Rate
-                               * double.Parse(dr.Cells[3].Value.ToString()));
+                            refundTotal += (tr1.Rate / 100d)
+                               * double.Parse(dr.Cells[5].Value.ToString());
                         }
                     }
                 }
                 else
                 {
-                    refundTotal += (double.Parse(dr.Cells[3].Value.ToString()));
+                    refundTotal += (double.Parse(dr.Cells[5].Value.ToString()));
                 }
                 itemSelected = true;
             }
