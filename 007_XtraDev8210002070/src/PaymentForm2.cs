@@ -53,7 +53,7 @@ public sealed class PaymentForm2 : Form
     txtAmtTend.Focus();
     txtAmtTend.Select();
 
-    if (flpPayment.Controls.Count == 9)
+    if (Utility.UseAccountNumber)
     {
       flpPayment.Location = new Point(21, 123);
       flpPayment.Size = new Size(319, 217);
@@ -102,6 +102,7 @@ public sealed class PaymentForm2 : Form
             selectedReference = payment.EnteredText;
             IsPaymentCompleted = true;
           }
+          payment.Dispose();
           break;
 
         case "cash":
@@ -120,16 +121,18 @@ public sealed class PaymentForm2 : Form
             TextInputForm2 account = new TextInputForm2();
             account.ShowDialog();
             customerNumber = account.EnteredText;
+            account.Dispose();
           }
           Customer customer = customerManager.GetCustomer(customerNumber);
 
           if (customer == null)
           {
             MessageBox.Show("No customer record found.");
+            customerNumber = string.Empty;
             break;
           }
 
-          if (customer.AvailableCredit > TotalDue)
+          if (customer.AvailableCredit >= TotalDue)
           {
             customer.AvailableCredit -= TotalDue;
             customerManager.EditCustomer(customer);
