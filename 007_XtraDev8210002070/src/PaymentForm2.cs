@@ -53,7 +53,7 @@ public sealed class PaymentForm2 : Form
     txtAmtTend.Focus();
     txtAmtTend.Select();
 
-    if (flpPayment.Controls.Count == 9)
+    if (Utility.UseAccountNumber)
     {
       flpPayment.Location = new Point(21, 123);
       flpPayment.Size = new Size(319, 217);
@@ -87,11 +87,10 @@ public sealed class PaymentForm2 : Form
   private void button_Click(object sender, EventArgs e)
   {
     Button btn = (Button)sender;
-    if (txtAmtTend.Text.Length > 0 || btn.Text.ToLower() == "cancel")
+    if (Utility.ValidateDoubleData(txtAmtTend.Text).HasValue || btn.Text.ToLower() == "cancel")
     {
       switch (btn.Text.ToLower())
       {
-        case "cash":
         case "visa":
         case "master":
         case "amex":
@@ -103,13 +102,17 @@ public sealed class PaymentForm2 : Form
             selectedReference = payment.EnteredText;
             IsPaymentCompleted = true;
           }
+          payment.Dispose();
           break;
 
+        case "cash":
         case "cheque":
         case "gc":
         case "other":
           ChangeAmount = double.Parse(txtAmtTend.Text) - double.Parse(Utility.ConvertForeignMoney(lblTotal.Text.Replace("P ", string.Empty)));
-          IsPaymentCompleted = true;
+          IsPaymentCompleted = ChangeAmount >= 0;
+          if (!IsPaymentCompleted)
+            ChangeAmount = 0;
           break;
 
         case "charge":
@@ -118,16 +121,18 @@ public sealed class PaymentForm2 : Form
             TextInputForm2 account = new TextInputForm2();
             account.ShowDialog();
             customerNumber = account.EnteredText;
+            account.Dispose();
           }
           Customer customer = customerManager.GetCustomer(customerNumber);
 
           if (customer == null)
           {
             MessageBox.Show("No customer record found.");
+            customerNumber = string.Empty;
             break;
           }
 
-          if (customer.AvailableCredit > TotalDue)
+          if (customer.AvailableCredit >= TotalDue)
           {
             customer.AvailableCredit -= TotalDue;
             customerManager.EditCustomer(customer);
@@ -142,14 +147,7 @@ public sealed class PaymentForm2 : Form
           break;
 
         case "cancel":
-          PaymentForm2 paymentForm = new PaymentForm2();
-          paymentForm.TotalDue = TotalDue;
-          paymentForm.ShowDialog();
-          if (paymentForm.IsPaymentCompleted)
-          {
-            ChangeAmount = paymentForm.ChangeAmount;
-            IsPaymentCompleted = true;
-          }
+          Close();
           break;
       }
 

@@ -174,6 +174,22 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void ChequeShortOfTheTotalIsRefusedAndMoreGivesTheChange()
+        {
+            PaymentForm2 payment = new PaymentForm2();
+            payment.TotalDue = 32.5;
+            Call(payment, "PaymentForm2_Load", null, EventArgs.Empty);
+            Member<TextBox>(payment, "txtAmtTend").Text = "30";
+            Call(payment, "button_Click", Member<Button>(payment, "btnCheque"), EventArgs.Empty);
+            Assert.False(payment.IsPaymentCompleted);
+
+            Member<TextBox>(payment, "txtAmtTend").Text = "40";
+            Call(payment, "button_Click", Member<Button>(payment, "btnCheque"), EventArgs.Empty);
+            Assert.True(payment.IsPaymentCompleted);
+            Assert.Equal(7.5, payment.ChangeAmount, 6);
+        }
+
+        [Fact]
         public void ReceiptIsRenderedToPdfWithTheOrderLines()
         {
             string coffee = NewProduct("Cafe molido", 10, 20, true), milk = NewProduct("Leche entera", 2.5, 50, false);
@@ -281,6 +297,7 @@ namespace TORVORIX.Tests
             refund.Items = Utility.refundTransactionItems;
             object[] args = { refund };
             Call(form, "UpdateAmounts", args);
+            Assert.Equal(paid - refund.Total, pick.refundTotal, 2);
             Assert.True(orders.UpdateOrder(refund));
             Assert.True(orders.RefundTransaction(refund.Id, paid - refund.Total, false));
             foreach (Product p in returned)
@@ -318,6 +335,15 @@ namespace TORVORIX.Tests
                 Call(form, "UpdateAmounts", sale);
                 Assert.Equal(tax + 20 * 0.02 + 2 * 0.5, sale.Tax, 6);
                 Assert.Equal(30 + sale.Tax, sale.Total, 6);
+
+                // A refund of the taxed item gives back its price and the same taxes
+                OrderRefundForm pick = new OrderRefundForm();
+                pick.orderId = Complete(sale).Invoice;
+                Call(pick, "OrderRefundForm_Load", null, EventArgs.Empty);
+                foreach (DataGridViewRow row in Member<DataGridView>(pick, "items_data_grid_view").Rows)
+                    row.Cells[0].Value = (string)row.Cells[1].Value == coffee;
+                Call(pick, "ok_btn_Click", null, EventArgs.Empty);
+                Assert.Equal(sale.Total - 10, pick.refundTotal, 6);
             }
             finally
             {
