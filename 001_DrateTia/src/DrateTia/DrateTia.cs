@@ -1,4 +1,5 @@
 using System;
+using System.Configuration;
 using System.Data;
 using System.Data.SqlClient;
 using System.Threading;
@@ -276,14 +277,21 @@ namespace MelviVia
             byte[] buffer = new byte[bufferLen];
             int bytesRead;
 
-            do
+            try
             {
-                bytesRead = fsIn.Read(buffer, 0, bufferLen);
-                cs.Write(buffer, 0, bytesRead);
-            } while (bytesRead != 0);
+                do
+                {
+                    bytesRead = fsIn.Read(buffer, 0, bufferLen);
+                    cs.Write(buffer, 0, bytesRead);
+                } while (bytesRead != 0);
 
-            cs.Close();
-            fsIn.Close();
+                cs.Close();
+            }
+            finally
+            {
+                fsOut.Close();
+                fsIn.Close();
+            }
         }
 
         #endregion Encryption Classes
@@ -357,14 +365,21 @@ namespace MelviVia
             byte[] buffer = new byte[bufferLen];
             int bytesRead;
 
-            do
+            try
             {
-                bytesRead = fsIn.Read(buffer, 0, bufferLen);
-                cs.Write(buffer, 0, bytesRead);
-            } while (bytesRead != 0);
+                do
+                {
+                    bytesRead = fsIn.Read(buffer, 0, bufferLen);
+                    cs.Write(buffer, 0, bytesRead);
+                } while (bytesRead != 0);
 
-            cs.Close();
-            fsIn.Close();
+                cs.Close();
+            }
+            finally
+            {
+                fsOut.Close();
+                fsIn.Close();
+            }
         }
 
         #endregion Decryption Classes
@@ -586,6 +601,8 @@ namespace MelviVia
                     }
 
                     client.Send(myMessage);
+                    myMessage.Attachments.Dispose();
+                    myMessage.Dispose();
 
                     return "Success";
                 }
@@ -627,7 +644,7 @@ namespace MelviVia
 
     public class ConnectionStrings
     {
-        private string MelviViaConn = "Data Source=sqlserver.example;Initial Catalog=site_main;User Id=site_user;Password=<password>;";
+        private string MelviViaConn = ConfigurationManager.ConnectionStrings["MelviVia"]?.ConnectionString;
         public string MelviVia
         {
             get { return MelviViaConn; }
@@ -635,7 +652,7 @@ namespace MelviVia
         }
 
 
-        private string WelteRoPreviewConn = "Data Source=sqlserver.example;Initial Catalog=site_preview;User Id=site_user;Password=<password>;";
+        private string WelteRoPreviewConn = ConfigurationManager.ConnectionStrings["WelteRoPreview"]?.ConnectionString;
 
         public string WelteRoPreview
         {
@@ -644,7 +661,7 @@ namespace MelviVia
         }
 
 
-        private string WelteRoLiveConn = "Data Source=sqlserver.example;Initial Catalog=site_live;User Id=site_user;Password=<password>;";
+        private string WelteRoLiveConn = ConfigurationManager.ConnectionStrings["WelteRo"]?.ConnectionString;
 
         public string WelteRo
         {
@@ -653,7 +670,7 @@ namespace MelviVia
         }
 
 
-        private string DorleNorConn = "Data Source=sqlserver.example;Initial Catalog=site_sports;User Id=site_user;Password=<password>;";
+        private string DorleNorConn = ConfigurationManager.ConnectionStrings["DorleNor"]?.ConnectionString;
 
         public string DorleNor
         {
@@ -662,7 +679,7 @@ namespace MelviVia
         }
 
 
-        private string VelvaViaConn = "Data Source=sqlserver.example;Initial Catalog=site_artist;User Id=site_user;Password=<password>;";
+        private string VelvaViaConn = ConfigurationManager.ConnectionStrings["VelvaVia"]?.ConnectionString;
 
         public string VelvaVia
         {
