@@ -15,7 +15,7 @@ namespace TORVORIX.Common
         private string _type = string.Empty;
         private string _message = string.Empty;
         private string _logDirectory = Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + @"\log\";
-        private SqlConnection _emDbConnection = new SqlConnection("Server=(local);Initial Catalog=TechSupportDB;Persist Security Info=True;User ID=DB_USER;Password=DB_PASSWORD");
+        private SqlConnection _emDbConnection = new SqlConnection(Utility.GetSingleConfigurationSetting("ErrorReportConnectionString"));
         private SqlCommand _emDbCommand = new SqlCommand();
 
         public Error()
