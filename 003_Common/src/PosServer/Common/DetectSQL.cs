@@ -12,7 +12,7 @@ namespace TORVORIX.Common
 { 
     public static class DetectSQL
     {
-        static StreamWriter SW = new StreamWriter(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + @"\SQLServer.txt", false);
+        static StreamWriter SW;
         public static ArrayList ServerList = new ArrayList();
         
         public static bool CheckSqlRunning(bool IsLocalDatabase)
@@ -21,7 +21,8 @@ namespace TORVORIX.Common
             {
                 if (IsLocalDatabase)
                 {
-                    Utility.ConnectionString = @"Data Source=" + Environment.MachineName + "\\;Initial Catalog=TORVORIX;Integrated Security=True;User Instance=False;Connection Timeout=7;";
+                    Utility.ConnectionString = @"Data Source=" + Environment.MachineName + "\\SQLEXPRESS;Initial Catalog=TORVORIX;Integrated Security=True;User Instance=False;Connection Timeout=7;";
+                    SW = new StreamWriter(Path.GetDirectoryName(System.Reflection.Assembly.GetEntryAssembly().Location) + @"\SQLServer.txt", false);
                     SW.Write("TORVORIX");
                     SW.Flush();
                     SW.Close();
