@@ -13,6 +13,8 @@ namespace TORVORIX.Common
 
         public override void Install(System.Collections.IDictionary stateSaver)
         {
+            base.Install(stateSaver);
+
             string integrated = Context.Parameters["integrated"];
             string webserver = Context.Parameters["webserver"];
             StreamWriter SW = new StreamWriter(@"C:\Windows\TORVORIX.ini");
