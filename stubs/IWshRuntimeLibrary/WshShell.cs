@@ -37,7 +37,7 @@ namespace IWshRuntimeLibrary
         {
             Directory.CreateDirectory(Path.GetDirectoryName(_path));
             File.WriteAllText(_path, "[Desktop Entry]\nType=Link\nName=" + Path.GetFileNameWithoutExtension(_path) +
-                "\nComment=" + Description + "\nURL=file://" + TargetPath + "\nIcon=" + IconLocation.Replace('\\', Path.DirectorySeparatorChar) + "\n");
+                "\nComment=" + Description + "\nURL=file://" + TargetPath.Replace('\\', Path.DirectorySeparatorChar) + "\nIcon=" + IconLocation.Replace('\\', Path.DirectorySeparatorChar) + "\n");
         }
     }
 }

@@ -43,7 +43,7 @@ namespace TORVORIX.Tests
             Assert.True(File.Exists(standard + "/std.cfg") && File.Exists(standard + "/cfg.cfg") && !File.Exists(standard + "/net.cfg"));
             Assert.True(File.Exists(network + "/net.cfg") && File.Exists(network + "/cfg.cfg") && !File.Exists(network + "/std.cfg"));
             Assert.False(File.Exists(licence));
-            Assert.Contains("URL=file://" + network, File.ReadAllText(home + "/Desktop/EZ Retail POS 2.0.lnk"));
+            Assert.Contains("URL=file://" + network + "/TORVORIX.POS.exe\n", File.ReadAllText(home + "/Desktop/EZ Retail POS 2.0.lnk"));
 
             RunInstaller(home, "uninstall", standard, "Standard");
             Assert.Equal(new[] { standard + "/Uninstall.log" }, Directory.GetFiles(standard));

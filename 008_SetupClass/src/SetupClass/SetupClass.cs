@@ -24,6 +24,8 @@ namespace CustomInstaller
 
 
         public override void Install(IDictionary stateSaver) {
+            base.Install(stateSaver);
+
             //Set Config
             if (!File.Exists(Path.GetDirectoryName(Context.Parameters["assemblypath"]) + "\\cfg.cfg")) SetConfigurationFile();
         }
@@ -81,8 +83,13 @@ namespace CustomInstaller
 
                     foreach (Process P in ActiveProcesses) {
                         if (P.ProcessName.Contains("TORVORIX")) {
-                            P.Kill();
-                            Log.Write("Shutting down " + P.ProcessName + Environment.NewLine);
+                            try {
+                                P.Kill();
+                                Log.Write("Shutting down " + P.ProcessName + Environment.NewLine);
+                            }
+                            catch (Exception ex) {
+                                Log.Write("Error shutting down " + P.ProcessName + ":" + Environment.NewLine + ex.Message + Environment.NewLine);
+                            }
                         }
                     }
                     
@@ -147,7 +154,7 @@ namespace CustomInstaller
             WshShell Shell = new WshShell();
             IWshShortcut Link = (IWshShortcut)Shell.CreateShortcut(Environment.GetFolderPath(Folder)+"\\"+DisplayText+".lnk");
 
-            Link.TargetPath = Path.GetDirectoryName(Context.Parameters["assemblypath"]);
+            Link.TargetPath = Path.GetDirectoryName(Context.Parameters["assemblypath"]) + "\\TORVORIX.POS.exe";
             Link.Description = Description;
             Link.IconLocation = Path.GetDirectoryName(Context.Parameters["assemblypath"]) + "\\money.ico";
             Link.Save();
