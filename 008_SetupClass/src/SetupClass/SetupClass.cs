@@ -82,14 +82,14 @@ namespace CustomInstaller
                     Process[] ActiveProcesses = Process.GetProcesses();
 
                     foreach (Process P in ActiveProcesses) {
-                        if (P.ProcessName.Contains("TORVORIX")) {
-                            try {
+                        try {
+                            if (P.ProcessName.Contains("TORVORIX")) {
                                 P.Kill();
                                 Log.Write("Shutting down " + P.ProcessName + Environment.NewLine);
                             }
-                            catch (Exception ex) {
-                                Log.Write("Error shutting down " + P.ProcessName + ":" + Environment.NewLine + ex.Message + Environment.NewLine);
-                            }
+                        }
+                        catch (Exception ex) {
+                            Log.Write("Error shutting down a process:" + Environment.NewLine + ex.Message + Environment.NewLine);
                         }
                     }
                     
