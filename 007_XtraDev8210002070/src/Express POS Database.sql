@@ -1,2 +1,1 @@
-/* TORVORIX POS setup, run on master right before CREATE DATABASE TORVORIXData: start from a fresh database. */
-IF DB_ID(N'TORVORIXData') IS NOT NULL DROP DATABASE TORVORIXData
+/* TORVORIX POS setup, run on master right before CREATE DATABASE TORVORIXData, which fails when the database exists already: setup never replaces a database. */

@@ -1,5 +1,7 @@
 using System;
 using System.Data;
+using System.Data.SqlClient;
+using System.IO;
 using TORVORIX.Business;
 using TORVORIX.Common;
 using Xunit;
@@ -17,7 +19,7 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
-        public void SetupCreatesTheDatabaseFromTheShippedScriptsAndAgainOverAnExistingOne()
+        public void SetupCreatesTheDatabaseFromTheShippedScriptsAndLeavesAnExistingOne()
         {
             DatabaseManager databaseManager = new DatabaseManager();
             databaseManager.DatabaseType = Utility.Encryption.Encrypt("Server", Utility.UtilityKey);
@@ -26,12 +28,28 @@ namespace TORVORIX.Tests
             databaseManager.UserName = Utility.GetSingleConfigurationSetting("UserName");
             databaseManager.Password = Utility.GetSingleConfigurationSetting("Password");
             Utility.CreateDatabaseFile = true;
+            using (SqlConnection master = new SqlConnection("Data Source=" + DatabaseFixture.Server + ";Initial Catalog=master;User ID=sa;Password=torvorix"))
+            {
+                master.Open();
+                new SqlCommand("DROP DATABASE TORVORIXData", master).ExecuteNonQuery();
+            }
 
-            Assert.True(databaseManager.CreateLocalSqlDatabase());
+            // A one-character line in the seed script (a blank with a space) is no comment and no reason to fail
+            string seed = Utility.AppFolderPath + "PreTransactions.txt";
+            byte[] shipped = File.ReadAllBytes(seed);
+            File.AppendAllText(seed, " \r\n");
+            try
+            {
+                Assert.True(databaseManager.CreateLocalSqlDatabase());
+            }
+            finally
+            {
+                File.WriteAllBytes(seed, shipped);
+            }
             Assert.True(new ProductManager().InsertNewCategory("Antes" + run));
-            Assert.True(databaseManager.CreateLocalSqlDatabase());
+            Assert.False(databaseManager.CreateLocalSqlDatabase());
 
-            Assert.DoesNotContain(new ProductManager().GetCategories(), c => c.Name == "Antes" + run);
+            Assert.Contains(new ProductManager().GetCategories(), c => c.Name == "Antes" + run);
             Assert.Equal(new[] { "Cash", "Visa", "Master", "Amex", "Cheque", "GC", "Other", "Charge" }, new OrderManager().GetPaymentTypes());
             Assert.Equal("ADMIN", new EmployeeManager().ValidateLogin("admin", "admin").EmployeeId);
         }

@@ -135,7 +135,7 @@ namespace TORVORIX.Business
                     }
 
                     FileInfo backUpConfigFile = new FileInfo(Utility.BackupConfigurationFile);
-                    if (backUpConfigFile.Attributes == FileAttributes.Hidden)
+                    if ((backUpConfigFile.Attributes & FileAttributes.Hidden) == FileAttributes.Hidden)
                     {
                         backUpConfigFile.Attributes = FileAttributes.Normal;
                     }
@@ -174,6 +174,9 @@ namespace TORVORIX.Business
             Log.Write(@"The Application Folder: " + Utility.AppFolderPath);
             if (File.Exists(Utility.AppFolderPath + @"Express POS Database.sql"))
             {
+                bool created = false;
+                StreamReader sr = null;
+                StreamReader sr1 = null;
                 try
                 {
                     string s = string.Empty;
@@ -181,7 +184,7 @@ namespace TORVORIX.Business
                     if (Utility.DatabaseType == "Local" || IsServer || Utility.CreateDatabaseFile)
                     {
                         Log.Write(@"Connection string: " + HidePassword(_dataAccess.DbConn.ConnectionString));
-                        StreamReader sr = new StreamReader(Utility.AppFolderPath + @"Express POS Database.sql");
+                        sr = new StreamReader(Utility.AppFolderPath + @"Express POS Database.sql");
 
                         _dataAccess.DbConn.Open();
                         _dataAccess.DbCommand = new SqlCommand();
@@ -194,6 +197,7 @@ namespace TORVORIX.Business
                         Log.Write(@"Create the database");
                         _dataAccess.DbCommand.CommandText = @"CREATE DATABASE TORVORIXData";
                         _dataAccess.DbCommand.ExecuteNonQuery();
+                        created = true;
                     }
 
                     Log.Write(@"Create the tables");
@@ -203,7 +207,7 @@ namespace TORVORIX.Business
                     _dataAccess.DbConn.Open();
                     _dataAccess.DbCommand.Connection = _dataAccess.DbConn;
                     Log.Write(@"Reading the local db file");
-                    StreamReader sr1 = new StreamReader(Utility.AppFolderPath + @"Express POS Local Database.txt");
+                    sr1 = new StreamReader(Utility.AppFolderPath + @"Express POS Local Database.txt");
                     _dataAccess.DbCommand.CommandText = sr1.ReadToEnd().Replace(@"'localdata'", @";")
                         .Replace("joe'", string.Empty)
                         .Replace(", COLLATE SQL_Latin1_General_Cp1_CI_AS", string.Empty)
@@ -231,7 +235,7 @@ namespace TORVORIX.Business
                                     s = string.Empty;
                                 }
                             }
-                            if (s.Length > 0 && s.Substring(0, 2) != "--")
+                            if (s.Length > 0 && !s.StartsWith("--"))
                             {
                                 Log.Write(@"Completing the local database setup");
                                 _dataAccess.DbCommand.Connection = _dataAccess.DbConn;
@@ -254,10 +258,11 @@ namespace TORVORIX.Business
                     error.Type = ex.GetType().ToString();
                     error.WriteErrrorLog(error);
 
-                    if (_dataAccess.DbConn.State == ConnectionState.Open)
+                    // Only a database that this setup created is dropped (on its own server), never one that was there before
+                    if (created && _dataAccess.DbConn.State == ConnectionState.Open)
                     {
                         _dataAccess.DbConn.Close();
-                        _dataAccess.DbConn = new SqlConnection(@"Data Source=" + Environment.MachineName + @"\SQLEXPRESS;Initial Catalog=master;Connect Timeout=20;Integrated Security=True;");
+                        _dataAccess.DbConn = new SqlConnection(new SqlConnectionStringBuilder(Utility.ConnectionString) { InitialCatalog = "master" }.ConnectionString);
                         _dataAccess.DbConn.Open();
                         _dataAccess.DbCommand = new SqlCommand("DROP DATABASE TORVORIXData", _dataAccess.DbConn);
                         _dataAccess.DbCommand.CommandType = CommandType.Text;
@@ -278,6 +283,8 @@ namespace TORVORIX.Business
                 }
                 finally
                 {
+                    if (sr != null) sr.Close();
+                    if (sr1 != null) sr1.Close();
                     _dataAccess.DbConn.Close();
                 }
             }
@@ -417,6 +424,8 @@ namespace TORVORIX.Business
             List<string> tables = new List<string>();
             if (dtTables == null)
             {
+                sw.Close();
+                File.Delete(path + @".ezbak");
                 return false;
             }
 
@@ -435,6 +444,8 @@ namespace TORVORIX.Business
                 DataTable dtColumns = _dataAccess.GetTableColumns(tableName);
                 if (dtColumns == null)
                 {
+                    sw.Close();
+                    File.Delete(path + @".ezbak");
                     return false;
                 }
                     
@@ -506,9 +517,11 @@ namespace TORVORIX.Business
                 {
                     try
                     {
-                        BinaryWriter writer = new BinaryWriter(File.Open(Utility.AppFolderPath + @"restore3.ezef", FileMode.Create, FileAccess.ReadWrite));
-                        writer.Write(results);
-                        writer.Close();
+                        using (BinaryWriter writer = new BinaryWriter(File.Open(Utility.AppFolderPath + @"restore3.ezef", FileMode.Create, FileAccess.ReadWrite)))
+                        {
+                            writer.Write(results);
+                            writer.Close();
+                        }
                         Utility.Encryption.Decrypt(Utility.AppFolderPath + @"restore3.ezef", Utility.AppFolderPath + @"tmp.ezbak", Utility.UtilityKey);
                         Utility.RestoreDatabasePath = Utility.AppFolderPath + @"tmp.ezbak";
                         return _dataAccess.RestoreDatabase();
@@ -575,31 +588,31 @@ namespace TORVORIX.Business
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TaxRates ALTER COLUMN Name AS Nvarchar(max)", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TaxRates ALTER COLUMN Name Nvarchar(max)", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN UnitCost AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN UnitCost SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN UnitPrice AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN UnitPrice SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN RetailPrice AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE TransactionDetails ALTER COLUMN RetailPrice SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN UnitCost AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN UnitCost SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN UnitPrice AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN UnitPrice SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN RetailPrice AS SmallMoney", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN RetailPrice SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
             }
