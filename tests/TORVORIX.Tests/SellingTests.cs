@@ -327,6 +327,20 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void ReceiptThatCannotBeSentReleasesItsAttachment()
+        {
+            string pdf = Path.GetTempFileName();
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Assert.StartsWith("Failure", new ReceiptManager().SendEmailWithAttachment("cliente@example.com", "tienda@example.com", "127.0.0.1",
+                port, "", "", false, "Comprobante", "Gracias", "PDF", pdf));
+            File.WriteAllText(pdf, "siguiente comprobante");
+            File.Delete(pdf);
+        }
+
+        [Fact]
         public void UnknownProductIsNotFoundAndAQuantityMustBeANumber()
         {
             Assert.Null(products.GetProduct("NoExiste" + run));

@@ -29,10 +29,11 @@ namespace TORVORIX.Business
 
         public String SendEmailWithAttachment(String ToAddress, String FromAddress, String SmtpServer, int SmtpPort, String EmailUserName, String EmailPassword, bool UseAuthentication, String EmailSubject, String EmailBody, String AttachmentName, String FileAttachment)
         {
+            MailMessage objMailMessage = null;
             try
             {
                 // Setup the mail message
-                MailMessage objMailMessage = new MailMessage(FromAddress, ToAddress, EmailSubject, EmailBody);
+                objMailMessage = new MailMessage(FromAddress, ToAddress, EmailSubject, EmailBody);
 
                 // Make sure the attachment exists first
                 if (FileAttachment != String.Empty && File.Exists(FileAttachment))
@@ -56,15 +57,21 @@ namespace TORVORIX.Business
                     objSMTPClient.Credentials = objCredential;
                 }
                 objSMTPClient.Send(objMailMessage);
-                // Release the message and its attachment's file for the next receipt (Mono's message does not release it)
-                objMailMessage.Attachments.Dispose();
-                objMailMessage.Dispose();
 
                 return "Success";
             }
             catch (Exception ex)
             {
                 return "Failure: " + ex.Message;
+            }
+            finally
+            {
+                // Release the message and its attachment's file for the next receipt, sent or not (Mono's message does not release it)
+                if (objMailMessage != null)
+                {
+                    objMailMessage.Attachments.Dispose();
+                    objMailMessage.Dispose();
+                }
             }
         }
     }
