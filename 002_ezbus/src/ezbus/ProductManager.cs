@@ -57,7 +57,7 @@ namespace TORVORIX.Business
                     while (!sr.EndOfStream)
                     {
                         fileLine = sr.ReadLine();
-                        if (!fileLine.Contains(productId))
+                        if (!fileLine.StartsWith(productId + " - "))
                         {
                             alEntries.Add(fileLine);
                         }

@@ -174,9 +174,11 @@ namespace TORVORIX.Business
                     + "\r\nCompany Email: " + company.Email
                     + "\r\nApplication Type: " + appType;
 
-                mailMessage = new MailMessage(fromMail, toMail, subject, body);
-                smtpMail = new SmtpClient("smtp.gmail.com", 587);
-                smtpMail.Send(mailMessage);
+                using (mailMessage = new MailMessage(fromMail, toMail, subject, body))
+                using (smtpMail = new SmtpClient("smtp.gmail.com", 587))
+                {
+                    smtpMail.Send(mailMessage);
+                }
             }
             catch
             {
