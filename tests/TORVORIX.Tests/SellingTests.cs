@@ -341,6 +341,24 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void OrderOfADeletedCustomerIsStillLoaded()
+        {
+            CustomerManager customers = new CustomerManager();
+            Customer customer = new Customer();
+            customer.AccountNumber = "Borrado" + run;
+            Assert.True(customers.InsertCustomer(customer));
+            Order sale = Member<Order>(Ring(NewProduct("Borrado", 4, 10, true), 1), "currentOrder");
+            sale.AccountNumber = customers.GetCustomer(customer.AccountNumber).CustomerId;
+            sale = Complete(sale);
+
+            Assert.True(customers.DeleteCustomer(customer.AccountNumber));
+            Order loaded = orders.GetCompleteOrderInformation(sale.Invoice);
+            Assert.NotNull(loaded);
+            Assert.Equal(sale.AccountNumber, loaded.AccountNumber);
+            Assert.Single(loaded.Items);
+        }
+
+        [Fact]
         public void UnknownProductIsNotFoundAndAQuantityMustBeANumber()
         {
             Assert.Null(products.GetProduct("NoExiste" + run));

@@ -92,6 +92,25 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void AdministratorIsFoundOnlyWhileOneExists()
+        {
+            EmployeeManager employees = new EmployeeManager();
+            Employee admin = employees.GetEmployee("ADMIN");
+            Assert.True(employees.AdminExists());
+            admin.PermissionsFlag = (int)EmployeeManager.Permission.VoidTransactions;
+            Assert.True(employees.EditEmployee(admin));
+            try
+            {
+                Assert.False(employees.AdminExists());
+            }
+            finally
+            {
+                admin.PermissionsFlag = (int)EmployeeManager.Permission.Admin;
+                employees.EditEmployee(admin);
+            }
+        }
+
+        [Fact]
         public void FirstRunFindsTheCompanySettingsMissing()
         {
             string taxRate = Utility.GetSingleConfigurationSetting("TaxRate");

@@ -387,7 +387,7 @@ namespace TORVORIX.Data
         /// </summary>
         public bool RestoreDatabase()
         {
-            System.IO.StreamReader reader;
+            System.IO.StreamReader reader = null;
             string data = string.Empty;
 
             try
@@ -470,6 +470,7 @@ namespace TORVORIX.Data
             }
             finally
             {
+                if (reader != null) reader.Close();
                 DbConn.Close();
             }
         }
@@ -1127,6 +1128,10 @@ namespace TORVORIX.Data
         public bool UpdateInventoryLevel(string productId, int newQuantity, bool isAdd)
         {
             Product product = GetProduct(productId);
+            if (product == null)
+            {
+                return false;
+            }
             if (isAdd)
             {
                 newQuantity = product.QuantityOnHand + newQuantity;
@@ -2272,11 +2277,11 @@ namespace TORVORIX.Data
             try
             {
                 DbConn.Open();
-                DbCommand = new SqlCommand("select count(*) from dbo.tblEmployees where PermissionsFlag = 16", DbConn);
+                DbCommand = new SqlCommand("select count(*) from dbo.tblEmployees where PermissionsFlag = 16383", DbConn);
                 DbCommand.CommandType = CommandType.Text;
 
                 DbReader = DbCommand.ExecuteReader();
-                if (DbReader.Read())
+                if (DbReader.Read() && Convert.ToInt32(DbReader[0]) > 0)
                 {
                     return true;
                 }
@@ -2762,10 +2767,10 @@ namespace TORVORIX.Data
 
                     DbConn.Close();
                     Customer customer = GetCustomer(strCustomer);
-                    order.AccountNumber = customer.CustomerId;
+                    order.AccountNumber = customer == null ? new Guid(strCustomer) : customer.CustomerId;
 
                     Employee employee = GetEmployee(strEmployee);
-                    order.EmployeeId = employee.Id;
+                    order.EmployeeId = employee == null ? new Guid(strEmployee) : employee.Id;
 
                     DbConn.Open();
                     DbCommand = new SqlCommand("spOrderDetail_Get", DbConn);
@@ -3544,13 +3549,25 @@ namespace TORVORIX.Data
                 {
                     return update;
                 }
+                else if (update.VersionMajor < int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionMajor"].ToString()))
+                {
+                    return new Update();
+                }
                 else if (update.VersionMinor > int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionMinor"].ToString()))
                 {
                     return update;
                 }
+                else if (update.VersionMinor < int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionMinor"].ToString()))
+                {
+                    return new Update();
+                }
                 else if (update.VersionRevision > int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionRevision"].ToString()))
                 {
                     return update;
+                }
+                else if (update.VersionRevision < int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionRevision"].ToString()))
+                {
+                    return new Update();
                 }
                 else if (update.VersionBuild > int.Parse(System.Configuration.ConfigurationSettings.AppSettings["VersionBuild"].ToString()))
                 {
