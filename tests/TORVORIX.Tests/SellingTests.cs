@@ -353,6 +353,38 @@ namespace TORVORIX.Tests
         }
 
         [Fact]
+        public void ReceiptThatCannotBeSentReleasesItsAttachment()
+        {
+            string pdf = Path.GetTempFileName();
+            TcpListener closed = new TcpListener(IPAddress.Loopback, 0);
+            closed.Start();
+            int port = ((IPEndPoint)closed.LocalEndpoint).Port;
+            closed.Stop();
+            Assert.StartsWith("Failure", new ReceiptManager().SendEmailWithAttachment("cliente@example.com", "tienda@example.com", "127.0.0.1",
+                port, "", "", false, "Comprobante", "Gracias", "PDF", pdf));
+            File.WriteAllText(pdf, "siguiente comprobante");
+            File.Delete(pdf);
+        }
+
+        [Fact]
+        public void OrderOfADeletedCustomerIsStillLoaded()
+        {
+            CustomerManager customers = new CustomerManager();
+            Customer customer = new Customer();
+            customer.AccountNumber = "Borrado" + run;
+            Assert.True(customers.InsertCustomer(customer));
+            Order sale = Member<Order>(Ring(NewProduct("Borrado", 4, 10, true), 1), "currentOrder");
+            sale.AccountNumber = customers.GetCustomer(customer.AccountNumber).CustomerId;
+            sale = Complete(sale);
+
+            Assert.True(customers.DeleteCustomer(customer.AccountNumber));
+            Order loaded = orders.GetCompleteOrderInformation(sale.Invoice);
+            Assert.NotNull(loaded);
+            Assert.Equal(sale.AccountNumber, loaded.AccountNumber);
+            Assert.Single(loaded.Items);
+        }
+
+        [Fact]
         public void UnknownProductIsNotFoundAndAQuantityMustBeANumber()
         {
             Assert.Null(products.GetProduct("NoExiste" + run));
