@@ -1,6 +1,7 @@
 using System;
 using System.Data;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Windows.Forms;
 using TORVORIX.Business;
@@ -57,20 +58,54 @@ namespace TORVORIX.Tests
             Assert.Equal("Café P", product.Description);
             Assert.Contains(product.ProductId + " - Café P", File.ReadAllLines(autoComplete));
 
+            string category = "Lácteos" + run, other = "Frutas" + run, dept = "Quesos" + run;
+            Assert.True(productManager.InsertNewCategory(category));
+            Assert.True(productManager.InsertNewCategory(other));
+            Assert.True(productManager.InsertNewDepartment(dept, category));
+            Product fruit = new Product();
+            fruit.ProductId = "Q" + run;
+            fruit.Description = "Fruta";
+            fruit.Category = other;
+            Assert.True(new ProductEditForm().SaveProduct(fruit));
+
             ProductEditForm editForm = new ProductEditForm();
             editForm.SelectedProduct = product;
             product.Description = "Té";
             product.Price = 3;
+            product.Category = category;
+            product.Department = dept;
             Assert.True(editForm.SaveProduct(product));
             Assert.True(editForm.IsNewProduct);
             Assert.Equal(3, productManager.GetProduct(product.ProductId).Price);
             Assert.Equal("Té", productManager.GetProduct(product.ProductId).Description);
             Assert.DoesNotContain(product.ProductId + " - Café P", File.ReadAllLines(autoComplete));
 
+            // The product list: category, department and PIN filters hold together
+            ProductSelectionForm list = new ProductSelectionForm(null);
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(ProductSelectionForm).GetMethod("OnLoad", flags | BindingFlags.DeclaredOnly).Invoke(list, new object[] { null, EventArgs.Empty });
+            Func<string, Control> control = name => (Control)typeof(ProductSelectionForm).GetField(name, flags).GetValue(list);
+            Func<string[]> shown = () => ((DataView)((DataGridView)control("dgvProducts")).DataSource).Cast<DataRowView>().Select(r => r["PIN"].ToString()).ToArray();
+            ((ComboBox)control("cbCategory")).SelectedItem = category;
+            control("tbPIN").Text = run;
+            Assert.Equal(new[] { product.ProductId }, shown());
+            ((ComboBox)control("cbDept")).SelectedItem = dept;
+            control("tbPIN").Text = product.ProductId;
+            ((ComboBox)control("cbCategory")).SelectedItem = other;
+            Assert.Empty(shown());
+            control("tbPIN").Text = run;
+            Assert.Equal(new[] { fruit.ProductId }, shown());
+
             Assert.True(productManager.DeleteProduct(product.ProductId));
             Assert.Null(productManager.GetProduct(product.ProductId));
             Assert.Equal(false, productManager.CheckProductIdExists(product.ProductId));
             Assert.DoesNotContain(product.ProductId + " - Té", File.ReadAllLines(autoComplete));
+
+            // After a removal the list is reloaded and the filters work on the new list
+            typeof(ProductSelectionForm).GetMethod("RefreshProduct", flags).Invoke(list, null);
+            typeof(ProductSelectionForm).GetMethod("btnClear_Click", flags).Invoke(list, new object[] { null, EventArgs.Empty });
+            control("tbPIN").Text = product.ProductId;
+            Assert.Empty(shown());
         }
 
         [Fact]

@@ -35,8 +35,6 @@ public sealed class ProductSelectionForm : Form
     private Employee emp;
 
     private DataView dv;
-    private bool isOrdering;
-    private bool isOrdering2;
     private bool isBatching;
 
     public ProductSelectionForm(Employee e)
@@ -338,6 +336,7 @@ public sealed class ProductSelectionForm : Form
     {
         dgvProducts.AutoGenerateColumns = true;
         dgvProducts.DataSource = prodManager.GetProductList().Tables[0].DefaultView;
+        dv = (DataView)dgvProducts.DataSource;
 
         //Set Product List Column GUI
         dgvBatches_Resize(this, null);
@@ -508,9 +507,24 @@ public sealed class ProductSelectionForm : Form
         return sb.ToString();
     }
 
+    // Builds the row filter from the PIN text and the selected category and department
+    private string ProductFilter()
+    {
+        string filter = "PIN like'%" + EscapeLikeValue(tbPIN.Text) + "%'";
+        if (cbCategory.SelectedIndex >= 0)
+        {
+            filter += " AND Category like '%" + EscapeLikeValue(cbCategory.Text) + "%'";
+        }
+        if (cbDept.SelectedIndex >= 0)
+        {
+            filter += " AND Dept like '%" + EscapeLikeValue(cbDept.Text) + "%'";
+        }
+        return filter;
+    }
+
     private void tbPIN_TextChanged(object sender, EventArgs e)
     {
-        dv.RowFilter = "PIN like'%" + EscapeLikeValue(tbPIN.Text) + "%'";
+        dv.RowFilter = ProductFilter();
         dv.Sort = "Description";
         dgvProducts.DataSource = dv;
         dgvBatches_Resize(this, null);
@@ -520,18 +534,9 @@ public sealed class ProductSelectionForm : Form
     {
         if (!isBatching)
         {
-            if (isOrdering)
-            {
-                dv.RowFilter = String.Empty;
-            }
-            if (dv.RowFilter.Length > 0)
-            {
-                dv.RowFilter += " AND ";
-            }
-            dv.RowFilter += "Category like '%" + EscapeLikeValue(cbCategory.Text) + "%'";
             dgvProducts.DataSource = dv;
             RefreshDept();
-            isOrdering = true;
+            dv.RowFilter = ProductFilter();
             dgvBatches_Resize(this, null);
         }
     }
@@ -540,20 +545,8 @@ public sealed class ProductSelectionForm : Form
     {
         if (!isBatching)
         {
-            if (isOrdering2)
-            {
-                dv.RowFilter = String.Empty;
-            }
-            if (dv.RowFilter.Length > 0)
-            {
-                dv.RowFilter += " AND Dept like '%" + EscapeLikeValue(cbDept.Text) + "%'";
-            }
-            else
-            {
-                dv.RowFilter += "Dept like '%" + EscapeLikeValue(cbDept.Text) + "%'";
-            }
+            dv.RowFilter = ProductFilter();
             dgvProducts.DataSource = dv;
-            isOrdering2 = true;
             dgvBatches_Resize(this, null);
         }
     }
