@@ -825,6 +825,7 @@ partial class CompanySettingsForm
         this.txtOnlineBackupPassword.Name = "txtOnlineBackupPassword";
         this.txtOnlineBackupPassword.Size = new System.Drawing.Size(155, 20);
         this.txtOnlineBackupPassword.TabIndex = 3;
+        this.txtOnlineBackupPassword.TextChanged += new System.EventHandler(this.txtOnlineBackupLogin_TextChanged);
         // 
         // lblOnlineBackupPassword
         // 
@@ -843,6 +844,7 @@ partial class CompanySettingsForm
         this.txtOnlineBackupUsername.Name = "txtOnlineBackupUsername";
         this.txtOnlineBackupUsername.Size = new System.Drawing.Size(155, 20);
         this.txtOnlineBackupUsername.TabIndex = 2;
+        this.txtOnlineBackupUsername.TextChanged += new System.EventHandler(this.txtOnlineBackupLogin_TextChanged);
         // 
         // chkOnlineBackup
         // 

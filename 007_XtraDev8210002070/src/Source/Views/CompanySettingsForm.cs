@@ -208,9 +208,8 @@ public sealed partial class CompanySettingsForm : Form
 
                 try
                 {
-                    Control.CheckForIllegalCrossThreadCalls = false;
                     Thread SendEmail = new Thread(SendInternalNotification);
-                    SendEmail.Start(txtEmail.Text);
+                    SendEmail.Start(c);
                 }
                 catch
                 {
@@ -224,7 +223,7 @@ public sealed partial class CompanySettingsForm : Form
             Close();
         }
 
-        frmControl.Hide();
+        frmControl.Close();
     }
 
     /// <summary>
@@ -262,6 +261,22 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("The receipt copies number must be a valid number.");
             tabControl.SelectedTab = tsHardware;
             txtReceiptCopies.SelectAll();
+            return false;
+        }
+
+        if (Utility.ValidateDoubleData(txtDrawerLimit.Text) == null)
+        {
+            MessageBox.Show("The drawer limit must be a valid number.");
+            tabControl.SelectedTab = tsHardware;
+            txtDrawerLimit.SelectAll();
+            return false;
+        }
+
+        if (Utility.ValidateDoubleData(txtDrawerOffset.Text) == null)
+        {
+            MessageBox.Show("The allowable offset must be a valid number.");
+            tabControl.SelectedTab = tsHardware;
+            txtDrawerOffset.SelectAll();
             return false;
         }
 
@@ -394,20 +409,11 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("Sorry. An Internet connection is not available right now.");
     }
 
-    private void SendInternalNotification(object newEmailAddress)
+    private void SendInternalNotification(object company)
     {
-        if (!_companyManager.CompanyExists(newEmailAddress.ToString()))
+        Company c = (Company)company;
+        if (!_companyManager.CompanyExists(c.Email))
         {
-            Company c = new Company();
-            c.Name = txtName.Text;
-            c.Address1 = txtAddress1.Text;
-            c.Address2 = txtAddress2.Text;
-            c.City = txtCity.Text;
-            c.State = txtState.Text;
-            c.Zip = txtZip.Text;
-            c.Email = txtEmail.Text;
-            c.Phone = txtPhone.Text;
-
             _companyManager.SendInternalNotification(c);
         }
     } 
@@ -435,6 +441,12 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("You have successfully verified the online backup login information!");
             OnlineBackupVerified = true;
         }
+    }
+
+    // A changed login must be verified again
+    private void txtOnlineBackupLogin_TextChanged(object sender, EventArgs e)
+    {
+        OnlineBackupVerified = false;
     }
 
     #endregion
