@@ -6,7 +6,9 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading;
+using System.Windows.Forms;
 using TORVORIX.Business;
 using TORVORIX.Common;
 using Xunit;
@@ -61,6 +63,15 @@ namespace TORVORIX.Tests
             employee.PermissionsFlag = (int)EmployeeManager.Permission.BalanceCashDrawer;
             Assert.True(manager.EditEmployee(employee));
             Assert.False(manager.HasPermission(EmployeeManager.Permission.MassEmail, manager.GetEmployee(employee.EmployeeId).PermissionsFlag));
+
+            // Edit in the employee list with no row selected
+            EmployeeListForm list = new EmployeeListForm();
+            BindingFlags flags = BindingFlags.Instance | BindingFlags.NonPublic;
+            typeof(EmployeeListForm).GetMethod("frmEmployees_Load", flags).Invoke(list, new object[] { null, EventArgs.Empty });
+            DataGridView grid = (DataGridView)typeof(EmployeeListForm).GetField("dataGridView1", flags).GetValue(list);
+            grid.ClearSelection();
+            Assert.Empty(grid.SelectedRows);
+            typeof(EmployeeListForm).GetMethod("cmdedit_Click", flags).Invoke(list, new object[] { null, EventArgs.Empty });
         }
 
         [Fact]

@@ -149,6 +149,9 @@ public sealed class EmployeeListForm : Form
 
 	private void cmdedit_Click(object sender, EventArgs e)
 	{
+		if (dataGridView1.SelectedRows.Count == 0)
+			return;
+
 		EmployeeEditForm objfrmEmployee = new EmployeeEditForm();
 		objfrmEmployee.SelectedEmployee = objemp.GetEmployee(dataGridView1.SelectedRows[0].Cells[0].Value.ToString());
 		objfrmEmployee.ShowDialog();
@@ -159,6 +162,9 @@ public sealed class EmployeeListForm : Form
 
 	private void cmddelete_Click(object sender, EventArgs e)
 	{
+		if (dataGridView1.SelectedRows.Count == 0)
+			return;
+
 		if (dataGridView1.Rows.Count == 1)
 		{
 			MessageBox.Show(StringLookup.ayy(214352709));
