@@ -58,6 +58,7 @@ public sealed class MassEmailForm : Form
   public int SendEmail(List<string> toAddresses, string subject, string body, int smtpPort)
   {
     int sent = 0;
+    ErrorMessage = string.Empty;
     foreach (string address in toAddresses)
     {
       MelviVia.Utilities.Email email = new MelviVia.Utilities.Email();
