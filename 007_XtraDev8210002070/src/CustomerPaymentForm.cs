@@ -85,6 +85,7 @@ public sealed class CustomerPaymentForm : Form
     Utility.CustomerAccount = accountNumber;
     TORVORIX.Reports.ReportViewer reportViewerForm = new TORVORIX.Reports.ReportViewer(null, "ORC-201", "ORDER", null);
     reportViewerForm.ShowDialog();
+    reportViewerForm.Dispose();
   }
 
   private void btnClose_Click(object sender, EventArgs e)

@@ -64,6 +64,7 @@ public sealed class DepartmentManagementForm : Form
         MessageBox.Show("No se pudo crear el departamento.", Resources.GetString(Captions.ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
       RefreshListBox();
     }
+    dfrm.Dispose();
   }
 
   private void edit_department_btn_Click(object sender, EventArgs e)
@@ -83,6 +84,7 @@ public sealed class DepartmentManagementForm : Form
         MessageBox.Show("No se pudo actualizar el departamento.", Resources.GetString(Captions.ERROR), MessageBoxButtons.OK, MessageBoxIcon.Error);
       RefreshListBox();
     }
+    dfrm.Dispose();
   }
 
   private void delete_department_btn_Click(object sender, EventArgs e)

@@ -403,6 +403,7 @@ public sealed class ProductSelectionForm : Form
         {
             RefreshProduct();
         }
+        p.Dispose();
     }
 
     private void btnEdit_Click(object sender, EventArgs e)
@@ -423,6 +424,7 @@ public sealed class ProductSelectionForm : Form
             {
                 RefreshProduct();
             }
+            p.Dispose();
         }
         else
         {

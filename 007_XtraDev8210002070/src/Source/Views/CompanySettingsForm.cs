@@ -422,6 +422,7 @@ public sealed partial class CompanySettingsForm : Form
     {
         TaxRateForm m = new TaxRateForm();
         m.ShowDialog();
+        m.Dispose();
     }
 
     private void btnVerifyOnlineBackup_Click(object sender, EventArgs e)

@@ -145,6 +145,7 @@ public sealed class EmployeeListForm : Form
 
 		if (objfrmEmployee.IsNewEmployee)
 			dataGridView1_Resize();
+		objfrmEmployee.Dispose();
 	}
 
 	private void cmdedit_Click(object sender, EventArgs e)
@@ -158,6 +159,7 @@ public sealed class EmployeeListForm : Form
 
 		if (objfrmEmployee.IsNewEmployee)
 			dataGridView1_Resize();
+		objfrmEmployee.Dispose();
 	}
 
 	private void cmddelete_Click(object sender, EventArgs e)

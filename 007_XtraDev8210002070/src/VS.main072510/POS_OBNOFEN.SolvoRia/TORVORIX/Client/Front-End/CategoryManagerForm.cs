@@ -54,6 +54,7 @@ public sealed class CategoryManagerForm : Form
         cefrm.Text = Resources.GetString(Prompts.NEW_CATEGORY);
         cefrm.ShowDialog();
         String categoryname = cefrm.EnteredText;
+        cefrm.Dispose();
         if (categoryname.Length > 0)
         {
             bool ok = productmanager.InsertNewCategory(categoryname);
@@ -81,6 +82,7 @@ public sealed class CategoryManagerForm : Form
         cefrm.EnteredText = categories_list_box.SelectedItem.ToString();
         cefrm.ShowDialog();
         String categoryname = cefrm.EnteredText;
+        cefrm.Dispose();
         if (categoryname.Length > 0)
         {
             Guid categoryid = categorieslist[categories_list_box.SelectedIndex].Id;
