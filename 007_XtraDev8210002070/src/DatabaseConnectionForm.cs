@@ -38,8 +38,13 @@ public sealed class DatabaseConnectionForm : Form
   /// </summary>
   public static string TestConnection(string server, string database, string userName, string password)
   {
-    return TestConnection("Data Source=" + server + ";Initial Catalog=" + database +
-      ";User ID=" + userName + ";Password=" + password + ";Connect Timeout=10;");
+    SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+    builder.DataSource = server;
+    builder.InitialCatalog = database;
+    builder.UserID = userName;
+    builder.Password = password;
+    builder.ConnectTimeout = 10;
+    return TestConnection(builder.ConnectionString);
   }
 
   /// <summary>

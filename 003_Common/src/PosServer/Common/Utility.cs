@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Configuration;
+using System.Data.SqlClient;
 using System.Globalization;
 using System.IO;
 using System.Runtime.InteropServices;
@@ -122,10 +123,12 @@ namespace TORVORIX.Common
                 if (_connectionString.Length > 0 || GetSingleConfigurationSetting("Server").Length == 0)
                     return _connectionString;
 
-                return @"Data Source=" + Encryption.Decrypt(GetSingleConfigurationSetting("Server"), UtilityKey) +
-                    ";Initial Catalog=" + Encryption.Decrypt(GetSingleConfigurationSetting("DatabaseName"), UtilityKey) +
-                    ";User ID=" + Encryption.Decrypt(GetSingleConfigurationSetting("UserName"), UtilityKey) +
-                    ";Password=" + Encryption.Decrypt(GetSingleConfigurationSetting("Password"), UtilityKey) + ";";
+                SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+                builder.DataSource = Encryption.Decrypt(GetSingleConfigurationSetting("Server"), UtilityKey);
+                builder.InitialCatalog = Encryption.Decrypt(GetSingleConfigurationSetting("DatabaseName"), UtilityKey);
+                builder.UserID = Encryption.Decrypt(GetSingleConfigurationSetting("UserName"), UtilityKey);
+                builder.Password = Encryption.Decrypt(GetSingleConfigurationSetting("Password"), UtilityKey);
+                return builder.ConnectionString;
             }
             set { _connectionString = value ?? string.Empty; }
         }

@@ -329,10 +329,12 @@ namespace TORVORIX.Business
                         }
                         else
                         {
-                            _dataAccess.DbConn.ConnectionString = @"Data Source=" + Utility.Encryption.Decrypt(Server, Utility.UtilityKey) +
-                                    ";Initial Catalog=" + Utility.Encryption.Decrypt(DatabaseName, Utility.UtilityKey) + ";User ID=" + 
-                                    Utility.Encryption.Decrypt(UserName, Utility.UtilityKey) + ";Password=" + 
-                                    Utility.Encryption.Decrypt(Password, Utility.UtilityKey) + ";";
+                            SqlConnectionStringBuilder builder = new SqlConnectionStringBuilder();
+                            builder.DataSource = Utility.Encryption.Decrypt(Server, Utility.UtilityKey);
+                            builder.InitialCatalog = Utility.Encryption.Decrypt(DatabaseName, Utility.UtilityKey);
+                            builder.UserID = Utility.Encryption.Decrypt(UserName, Utility.UtilityKey);
+                            builder.Password = Utility.Encryption.Decrypt(Password, Utility.UtilityKey);
+                            _dataAccess.DbConn.ConnectionString = builder.ConnectionString;
                         }
                         return ExecuteSqlStatement();
                     }
