@@ -152,36 +152,36 @@ public sealed partial class CompanySettingsForm : Form
         {
             Company c = new Company();
             c.Id = txtCompanyID.Text;
-            c.Name = Utility.ValidateText(txtName.Text);
-            c.Address1 = Utility.ValidateText(txtAddress1.Text);
-            c.Address2 = Utility.ValidateText(txtAddress2.Text);
-            c.City = Utility.ValidateText(txtCity.Text);
-            c.State = Utility.ValidateText(txtState.Text);
-            c.Zip = Utility.ValidateText(txtZip.Text);
-            c.Phone = Utility.ValidateText(txtPhone.Text);
-            c.Email = Utility.ValidateText(txtEmail.Text);
-            c.Website = Utility.ValidateText(txtWeb.Text);
+            c.Name = txtName.Text;
+            c.Address1 = txtAddress1.Text;
+            c.Address2 = txtAddress2.Text;
+            c.City = txtCity.Text;
+            c.State = txtState.Text;
+            c.Zip = txtZip.Text;
+            c.Phone = txtPhone.Text;
+            c.Email = txtEmail.Text;
+            c.Website = txtWeb.Text;
             c.TaxRate = Double.Parse(txtTaxRate.Text.ToString());
             c.ReceiptPrinter = cbxReceiptPrinter.Text;
             c.ReceiptCopies = Int32.Parse(txtReceiptCopies.Text.ToString());
-            c.ReceiptPaper = Utility.ValidateText(cbxReceiptPaperType.Text);
+            c.ReceiptPaper = cbxReceiptPaperType.Text;
             c.DrawerLimit = Double.Parse(txtDrawerLimit.Text.ToString());
             c.DrawerAllowableOffset = Double.Parse(txtDrawerOffset.Text);
-            c.EmailUsername = Utility.ValidateText(txtSMTPEmailAddress.Text);
-            c.EmailPassword = Utility.ValidateText(txtSMTPEmailPassword.Text);
-            c.SmtpServer = Utility.ValidateText(txtSMTPServer.Text);
+            c.EmailUsername = txtSMTPEmailAddress.Text;
+            c.EmailPassword = txtSMTPEmailPassword.Text;
+            c.SmtpServer = txtSMTPServer.Text;
             c.LoginRequired = chkRequireLogin.Checked;
 
             if (chkAutoBackup.Checked)
             {
-                c.DbBackupLocation = Utility.ValidateText(txtBackupPath.Text);
+                c.DbBackupLocation = txtBackupPath.Text;
                 c.DbBackupTime = ((DateTime)DateTime.Parse(cbxBackupTime.Text));
             }
 
             if(chkOnlineBackup.Checked)
             {
-                c.DbBackupUsername = Utility.ValidateText(txtOnlineBackupUsername.Text);
-                c.DbBackupPassword = Utility.ValidateText(txtOnlineBackupPassword.Text);
+                c.DbBackupUsername = txtOnlineBackupUsername.Text;
+                c.DbBackupPassword = txtOnlineBackupPassword.Text;
             }
             else
             {
