@@ -152,36 +152,36 @@ public sealed partial class CompanySettingsForm : Form
         {
             Company c = new Company();
             c.Id = txtCompanyID.Text;
-            c.Name = Utility.ValidateText(txtName.Text);
-            c.Address1 = Utility.ValidateText(txtAddress1.Text);
-            c.Address2 = Utility.ValidateText(txtAddress2.Text);
-            c.City = Utility.ValidateText(txtCity.Text);
-            c.State = Utility.ValidateText(txtState.Text);
-            c.Zip = Utility.ValidateText(txtZip.Text);
-            c.Phone = Utility.ValidateText(txtPhone.Text);
-            c.Email = Utility.ValidateText(txtEmail.Text);
-            c.Website = Utility.ValidateText(txtWeb.Text);
+            c.Name = txtName.Text;
+            c.Address1 = txtAddress1.Text;
+            c.Address2 = txtAddress2.Text;
+            c.City = txtCity.Text;
+            c.State = txtState.Text;
+            c.Zip = txtZip.Text;
+            c.Phone = txtPhone.Text;
+            c.Email = txtEmail.Text;
+            c.Website = txtWeb.Text;
             c.TaxRate = Double.Parse(txtTaxRate.Text.ToString());
             c.ReceiptPrinter = cbxReceiptPrinter.Text;
             c.ReceiptCopies = Int32.Parse(txtReceiptCopies.Text.ToString());
-            c.ReceiptPaper = Utility.ValidateText(cbxReceiptPaperType.Text);
+            c.ReceiptPaper = cbxReceiptPaperType.Text;
             c.DrawerLimit = Double.Parse(txtDrawerLimit.Text.ToString());
             c.DrawerAllowableOffset = Double.Parse(txtDrawerOffset.Text);
-            c.EmailUsername = Utility.ValidateText(txtSMTPEmailAddress.Text);
-            c.EmailPassword = Utility.ValidateText(txtSMTPEmailPassword.Text);
-            c.SmtpServer = Utility.ValidateText(txtSMTPServer.Text);
+            c.EmailUsername = txtSMTPEmailAddress.Text;
+            c.EmailPassword = txtSMTPEmailPassword.Text;
+            c.SmtpServer = txtSMTPServer.Text;
             c.LoginRequired = chkRequireLogin.Checked;
 
             if (chkAutoBackup.Checked)
             {
-                c.DbBackupLocation = Utility.ValidateText(txtBackupPath.Text);
+                c.DbBackupLocation = txtBackupPath.Text;
                 c.DbBackupTime = ((DateTime)DateTime.Parse(cbxBackupTime.Text));
             }
 
             if(chkOnlineBackup.Checked)
             {
-                c.DbBackupUsername = Utility.ValidateText(txtOnlineBackupUsername.Text);
-                c.DbBackupPassword = Utility.ValidateText(txtOnlineBackupPassword.Text);
+                c.DbBackupUsername = txtOnlineBackupUsername.Text;
+                c.DbBackupPassword = txtOnlineBackupPassword.Text;
             }
             else
             {
@@ -208,9 +208,8 @@ public sealed partial class CompanySettingsForm : Form
 
                 try
                 {
-                    Control.CheckForIllegalCrossThreadCalls = false;
                     Thread SendEmail = new Thread(SendInternalNotification);
-                    SendEmail.Start(txtEmail.Text);
+                    SendEmail.Start(c);
                 }
                 catch
                 {
@@ -224,7 +223,7 @@ public sealed partial class CompanySettingsForm : Form
             Close();
         }
 
-        frmControl.Hide();
+        frmControl.Close();
     }
 
     /// <summary>
@@ -262,6 +261,22 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("The receipt copies number must be a valid number.");
             tabControl.SelectedTab = tsHardware;
             txtReceiptCopies.SelectAll();
+            return false;
+        }
+
+        if (Utility.ValidateDoubleData(txtDrawerLimit.Text) == null)
+        {
+            MessageBox.Show("The drawer limit must be a valid number.");
+            tabControl.SelectedTab = tsHardware;
+            txtDrawerLimit.SelectAll();
+            return false;
+        }
+
+        if (Utility.ValidateDoubleData(txtDrawerOffset.Text) == null)
+        {
+            MessageBox.Show("The allowable offset must be a valid number.");
+            tabControl.SelectedTab = tsHardware;
+            txtDrawerOffset.SelectAll();
             return false;
         }
 
@@ -394,20 +409,11 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("Sorry. An Internet connection is not available right now.");
     }
 
-    private void SendInternalNotification(object newEmailAddress)
+    private void SendInternalNotification(object company)
     {
-        if (!_companyManager.CompanyExists(newEmailAddress.ToString()))
+        Company c = (Company)company;
+        if (!_companyManager.CompanyExists(c.Email))
         {
-            Company c = new Company();
-            c.Name = txtName.Text;
-            c.Address1 = txtAddress1.Text;
-            c.Address2 = txtAddress2.Text;
-            c.City = txtCity.Text;
-            c.State = txtState.Text;
-            c.Zip = txtZip.Text;
-            c.Email = txtEmail.Text;
-            c.Phone = txtPhone.Text;
-
             _companyManager.SendInternalNotification(c);
         }
     } 
@@ -416,6 +422,7 @@ public sealed partial class CompanySettingsForm : Form
     {
         TaxRateForm m = new TaxRateForm();
         m.ShowDialog();
+        m.Dispose();
     }
 
     private void btnVerifyOnlineBackup_Click(object sender, EventArgs e)
@@ -435,6 +442,12 @@ public sealed partial class CompanySettingsForm : Form
             MessageBox.Show("You have successfully verified the online backup login information!");
             OnlineBackupVerified = true;
         }
+    }
+
+    // A changed login must be verified again
+    private void txtOnlineBackupLogin_TextChanged(object sender, EventArgs e)
+    {
+        OnlineBackupVerified = false;
     }
 
     #endregion

@@ -145,20 +145,28 @@ public sealed class EmployeeListForm : Form
 
 		if (objfrmEmployee.IsNewEmployee)
 			dataGridView1_Resize();
+		objfrmEmployee.Dispose();
 	}
 
 	private void cmdedit_Click(object sender, EventArgs e)
 	{
+		if (dataGridView1.SelectedRows.Count == 0)
+			return;
+
 		EmployeeEditForm objfrmEmployee = new EmployeeEditForm();
 		objfrmEmployee.SelectedEmployee = objemp.GetEmployee(dataGridView1.SelectedRows[0].Cells[0].Value.ToString());
 		objfrmEmployee.ShowDialog();
 
 		if (objfrmEmployee.IsNewEmployee)
 			dataGridView1_Resize();
+		objfrmEmployee.Dispose();
 	}
 
 	private void cmddelete_Click(object sender, EventArgs e)
 	{
+		if (dataGridView1.SelectedRows.Count == 0)
+			return;
+
 		if (dataGridView1.Rows.Count == 1)
 		{
 			MessageBox.Show(StringLookup.ayy(214352709));
