@@ -208,6 +208,7 @@ public sealed partial class CompanySettingsForm : Form
 
                 try
                 {
+                    Control.CheckForIllegalCrossThreadCalls = false;
                     Thread SendEmail = new Thread(SendInternalNotification);
                     SendEmail.Start(c);
                 }
