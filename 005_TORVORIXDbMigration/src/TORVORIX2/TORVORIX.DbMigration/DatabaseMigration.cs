@@ -402,13 +402,13 @@ namespace TORVORIX.DbMigration
                     p.Price = ValidateDouble(rdr["Price"].ToString());
                     p.QuantityOnHand = int.Parse(rdr["Qty"].ToString().Replace(".00", ""));
 
-                    if (CategoryList.Contains(rdr["Category"].ToString()))
-                        p.Category = rdr["Category"].ToString();
+                    if (CategoryList.Contains(rdr["Department"].ToString()))
+                        p.Category = rdr["Department"].ToString();
                     else
                         p.Category = "Unassigned";
 
-                    if (DepartmentList.Contains(rdr["Department"].ToString()))
-                        p.Department = rdr["Department"].ToString();
+                    if (DepartmentList.Contains(rdr["Category"].ToString()))
+                        p.Department = rdr["Category"].ToString();
                     else
                         p.Department = "Unassigned";
 
