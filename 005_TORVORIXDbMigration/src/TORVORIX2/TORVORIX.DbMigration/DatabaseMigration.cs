@@ -449,7 +449,7 @@ namespace TORVORIX.DbMigration
                     if (rdr["Name"].ToString().IndexOf(" ") > 0)
                     {
                         cu.FirstName = rdr["Name"].ToString().Substring(0, rdr["Name"].ToString().IndexOf(" "));
-                        cu.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" "));
+                        cu.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" ") + 1);
                     }
                     else
                     {
@@ -508,7 +508,7 @@ namespace TORVORIX.DbMigration
                     if (rdr["Name"].ToString().IndexOf(" ") > 0)
                     {
                         e.FirstName = rdr["Name"].ToString().Substring(0, rdr["Name"].ToString().IndexOf(" "));
-                        e.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" "));
+                        e.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" ") + 1);
                     }
                     else
                     {
