@@ -231,7 +231,7 @@ namespace TORVORIX.Reports
             {
                 this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_ShowASI-301");
             }
-            else if ((this.Parms != null) && (this.Parms[0].Value == "SI"))
+            else if ((this.Parms != null) && (this.Parms[0].Value == "SO"))
             {
                 this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_OrderConfirmationPrint");
             }
