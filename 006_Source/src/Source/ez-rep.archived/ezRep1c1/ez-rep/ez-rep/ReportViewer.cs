@@ -345,7 +345,7 @@ namespace TORVORIX.Reports
                 switch (field.Name)
                 {
                     case "lblReportTitle":
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (parameter.Name == "EndDate")
                             {
@@ -355,7 +355,7 @@ namespace TORVORIX.Reports
                         break;
                     case "lblReportDateValue":
                         string str2 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (str2.Length == 0)
                             {
@@ -371,7 +371,7 @@ namespace TORVORIX.Reports
                         break;
                     case "lblReportDateToValue":
                         string str3 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (str3.Length == 0)
                             {
