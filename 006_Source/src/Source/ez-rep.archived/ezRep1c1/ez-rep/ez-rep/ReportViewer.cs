@@ -485,11 +485,12 @@ namespace TORVORIX.Reports
 
         private void EmailReceipt()
         {
+            FileStream output = null;
             try
             {
                 string path = Utility.AppFolderPath + @"Temp\AutoSave.pdf";
                 Directory.CreateDirectory(Utility.AppFolderPath + "Temp");
-                FileStream output = new FileStream(path, FileMode.Create, FileAccess.Write);
+                output = new FileStream(path, FileMode.Create, FileAccess.Write);
                 this.Cursor = Cursors.WaitCursor;
                 this.c1Report1.RenderToStream(output, FileFormatEnum.PDF);
                 this.Cursor = Cursors.Default;
@@ -497,6 +498,11 @@ namespace TORVORIX.Reports
             }
             catch (Exception exception)
             {
+                this.Cursor = Cursors.Default;
+                if (output != null)
+                {
+                    output.Close();
+                }
                 Error error = new Error();
                 error.Id = 0x42a;
                 error.Message = exception.Message;
