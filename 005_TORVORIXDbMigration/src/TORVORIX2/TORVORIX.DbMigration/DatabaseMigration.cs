@@ -402,13 +402,13 @@ namespace TORVORIX.DbMigration
                     p.Price = ValidateDouble(rdr["Price"].ToString());
                     p.QuantityOnHand = int.Parse(rdr["Qty"].ToString().Replace(".00", ""));
 
-                    if (CategoryList.Contains(rdr["Category"].ToString()))
-                        p.Category = rdr["Category"].ToString();
+                    if (CategoryList.Contains(rdr["Department"].ToString()))
+                        p.Category = rdr["Department"].ToString();
                     else
                         p.Category = "Unassigned";
 
-                    if (DepartmentList.Contains(rdr["Department"].ToString()))
-                        p.Department = rdr["Department"].ToString();
+                    if (DepartmentList.Contains(rdr["Category"].ToString()))
+                        p.Department = rdr["Category"].ToString();
                     else
                         p.Department = "Unassigned";
 
@@ -449,7 +449,7 @@ namespace TORVORIX.DbMigration
                     if (rdr["Name"].ToString().IndexOf(" ") > 0)
                     {
                         cu.FirstName = rdr["Name"].ToString().Substring(0, rdr["Name"].ToString().IndexOf(" "));
-                        cu.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" "));
+                        cu.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" ") + 1);
                     }
                     else
                     {
@@ -508,7 +508,7 @@ namespace TORVORIX.DbMigration
                     if (rdr["Name"].ToString().IndexOf(" ") > 0)
                     {
                         e.FirstName = rdr["Name"].ToString().Substring(0, rdr["Name"].ToString().IndexOf(" "));
-                        e.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" "));
+                        e.LastName = rdr["Name"].ToString().Substring(rdr["Name"].ToString().IndexOf(" ") + 1);
                     }
                     else
                     {

@@ -198,7 +198,7 @@ namespace TORVORIX.Reports
                 {
                     this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_ShowASI-301R");
                 }
-                else if ((this.Parms != null) && (this.Parms[0].Value == "SI"))
+                else if ((this.Parms != null) && (this.Parms[0].Value == "SO"))
                 {
                     this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_ShowASI-301P");
                 }
@@ -231,7 +231,7 @@ namespace TORVORIX.Reports
             {
                 this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_ShowASI-301");
             }
-            else if ((this.Parms != null) && (this.Parms[0].Value == "SI"))
+            else if ((this.Parms != null) && (this.Parms[0].Value == "SO"))
             {
                 this.c1Report1.Load(Application.StartupPath + @"\REPORT.xml", "_OrderConfirmationPrint");
             }
@@ -345,7 +345,7 @@ namespace TORVORIX.Reports
                 switch (field.Name)
                 {
                     case "lblReportTitle":
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (parameter.Name == "EndDate")
                             {
@@ -355,7 +355,7 @@ namespace TORVORIX.Reports
                         break;
                     case "lblReportDateValue":
                         string str2 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (str2.Length == 0)
                             {
@@ -371,7 +371,7 @@ namespace TORVORIX.Reports
                         break;
                     case "lblReportDateToValue":
                         string str3 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms)
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (str3.Length == 0)
                             {
@@ -485,11 +485,12 @@ namespace TORVORIX.Reports
 
         private void EmailReceipt()
         {
+            FileStream output = null;
             try
             {
                 string path = Utility.AppFolderPath + @"Temp\AutoSave.pdf";
                 Directory.CreateDirectory(Utility.AppFolderPath + "Temp");
-                FileStream output = new FileStream(path, FileMode.Create, FileAccess.Write);
+                output = new FileStream(path, FileMode.Create, FileAccess.Write);
                 this.Cursor = Cursors.WaitCursor;
                 this.c1Report1.RenderToStream(output, FileFormatEnum.PDF);
                 this.Cursor = Cursors.Default;
@@ -497,6 +498,11 @@ namespace TORVORIX.Reports
             }
             catch (Exception exception)
             {
+                this.Cursor = Cursors.Default;
+                if (output != null)
+                {
+                    output.Close();
+                }
                 Error error = new Error();
                 error.Id = 0x42a;
                 error.Message = exception.Message;
