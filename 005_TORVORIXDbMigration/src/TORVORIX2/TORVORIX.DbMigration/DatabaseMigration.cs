@@ -64,7 +64,7 @@ namespace TORVORIX.DbMigration
                     {
                         frmProgress.Show();
 
-                        while(completed == false)
+                        while(completed == false && errorOcurred == false)
                         {
                             Application.DoEvents();
                         }
@@ -110,7 +110,6 @@ namespace TORVORIX.DbMigration
 
                 //setup the backup file connection
                 conn.ConnectionString = "Provider=Microsoft.Jet.OLEDB.4.0;Data Source=" + txtFilename.Text + ";Jet OLEDB:Database Password=<BACKUP_PASSWORD>;";
-                conn.Open();
 
                 cmd.Connection = conn;
 
@@ -118,7 +117,8 @@ namespace TORVORIX.DbMigration
                 CountRecords();
 
                 //perform the migration
-                MigrateDatabase();
+                if(errorOcurred == false)
+                    MigrateDatabase();
 
                 //close the wizard
                 Close();
@@ -149,6 +149,8 @@ namespace TORVORIX.DbMigration
         {
             try
             {
+                conn.Open();
+
                 //count the records in the category table
                 cmd.CommandText = "SELECT COUNT(*) as Total FROM tblCategory";
                 rdr = cmd.ExecuteReader();
@@ -244,6 +246,7 @@ namespace TORVORIX.DbMigration
             {
                 MessageBox.Show(frmProgress, "Error counting total number of records\r\n\r\nPlease contact technical support with the following message:\r\n\r\n" + ex.Message);
                 Log.Write(ex.Message);
+                errorOcurred = true;
             }
             finally
             {
