@@ -147,7 +147,9 @@ namespace CustomInstaller
                 Config.Write(Guid.NewGuid());
                 Config.Flush(); Config.Close(); Config.Dispose();
             }
-            catch { }
+            catch (Exception ex) {
+                throw new InstallException("The configuration files could not be created.", ex);
+            }
         }
 
         private void CreateShortcut(String DisplayText, String Description, System.Environment.SpecialFolder Folder) {
