@@ -41,7 +41,7 @@ public sealed partial class CompanySettingsForm : Form
     void Company_Load(object sender, EventArgs e)
     {
         if (File.Exists(Utility.AppFolderPath + @"\MinDAC.dll") && Utility.GetSingleConfigurationSetting("CashDrawer") == "false")
-            tabControl.TabPages[2].Hide();
+            grpCashDrawer.Hide();
        
 
         foreach (string p in System.Drawing.Printing.PrinterSettings.InstalledPrinters)
