@@ -575,7 +575,8 @@ namespace TORVORIX.Business
         /// <summary>
         /// Updates the database code.
         /// </summary>
-        public void UpdateDatabaseCode()
+        /// <returns>True when every upgrade was applied.</returns>
+        public bool UpdateDatabaseCode()
         {
             try
             {
@@ -586,7 +587,7 @@ namespace TORVORIX.Business
                 _dataAccess.DbCommand = new SqlCommand(DatabaseQueries.UPGRADE_DISCOUNT, _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
-                _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Transactions ADD TaxRate Float NOT NULL", _dataAccess.DbConn);
+                _dataAccess.DbCommand = new SqlCommand("IF COL_LENGTH(N'Transactions', N'TaxRate') IS NULL ALTER TABLE Transactions ADD TaxRate Float NOT NULL DEFAULT 0", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
 
@@ -617,6 +618,7 @@ namespace TORVORIX.Business
                 _dataAccess.DbCommand = new SqlCommand("ALTER TABLE Products ALTER COLUMN RetailPrice SmallMoney", _dataAccess.DbConn);
                 _dataAccess.DbCommand.CommandType = CommandType.Text;
                 _dataAccess.DbCommand.ExecuteNonQuery();
+                return true;
             }
             catch (Exception ex)
             {
@@ -625,6 +627,7 @@ namespace TORVORIX.Business
                 error.Message = ex.Message;
                 error.Type = ex.GetType().ToString();
                 error.WriteErrrorLog(error);
+                return false;
             }
             finally
             {
