@@ -526,7 +526,7 @@ namespace TORVORIX.DbMigration
                     //if this is an administrator, then set the permissions flag
                     if(rdr["Level"].ToString() == "3")
                         //set all permissions for all operations
-                        e.PermissionsFlag = (1 | 2 | 4 | 8 | 16 | 32 | 64 | 128 | 256 | 512 | 1024 | 2048 | 4096 | 8192);
+                        e.PermissionsFlag = (int)EmployeeManager.Permission.Admin;
 
                     emp.Add(e);
                 }
