@@ -149,16 +149,14 @@ namespace TORVORIX.Business
                     sr.Dispose();
                 }
 
-                string inuse = string.Empty;
                 if (File.Exists(Utility.AppFolderPath + @"InUse.txt"))
                 {
-                    inuse = @"Service";
+                    appType = @"Service";
                 }
                 else
                 {
-                    inuse = @"Desktop";
+                    appType = @"Desktop";
                 }
-                appType = inuse;
 
                 fromMail = "TORVORIX4@gmail.com";
                 toMail = "TORVORIX4@gmail.com";
