@@ -241,10 +241,10 @@ namespace TORVORIX.Reports
             }
             if ((this.reportName == "ORC201C") || (this.reportName == "ORC201R"))
             {
-                DataSet set = this._reports.GetReportData(this.reportName);
-                if (set != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -311,10 +311,10 @@ namespace TORVORIX.Reports
             this.c1Report1.DataSource.ConnectionString = Utility.ConnectionString;
             if (this.Parms != null)
             {
-                DataSet set = this._reports.GetReportData(this.reportName, this.Parms);
-                if (set != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName, this.Parms);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -323,10 +323,10 @@ namespace TORVORIX.Reports
             }
             else
             {
-                DataSet set2 = this._reports.GetReportData(this.reportName);
-                if (set2 != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set2.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -397,18 +397,18 @@ namespace TORVORIX.Reports
                     {
                         if (this.Parms != null)
                         {
-                            DataSet set5 = this._reports.GetReportData(this.reportName, this.Parms);
-                            if (set5.Tables.Count > 1)
+                            DataSet reportData = this._reports.GetReportData(this.reportName, this.Parms);
+                            if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = set5.Tables[1];
+                                field2.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                         else
                         {
-                            DataSet set6 = this._reports.GetReportData(this.reportName);
-                            if (set6.Tables.Count > 1)
+                            DataSet reportData = this._reports.GetReportData(this.reportName);
+                            if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = set6.Tables[1];
+                                field2.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                     }
