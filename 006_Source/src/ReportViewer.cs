@@ -354,36 +354,36 @@ namespace TORVORIX.Reports
                         }
                         break;
                     case "lblReportDateValue":
-                        string str2 = string.Empty;
+                        string reportDateValue = string.Empty;
                         foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
-                            if (str2.Length == 0)
+                            if (reportDateValue.Length == 0)
                             {
                                 DateTime time = DateTime.Parse(parameter2.Value);
-                                str2 = time.ToShortDateString();
+                                reportDateValue = time.ToShortDateString();
                             }
                             else
                             {
-                                str2 = str2 + " - " + DateTime.Parse(parameter2.Value).ToShortDateString();
+                                reportDateValue = reportDateValue + " - " + DateTime.Parse(parameter2.Value).ToShortDateString();
                             }
                         }
-                        field.Text = str2;
+                        field.Text = reportDateValue;
                         break;
                     case "lblReportDateToValue":
-                        string str3 = string.Empty;
+                        string reportDateToValue = string.Empty;
                         foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
-                            if (str3.Length == 0)
+                            if (reportDateToValue.Length == 0)
                             {
                                 DateTime time2 = DateTime.Parse(parameter3.Value);
-                                str3 = time2.ToShortDateString();
+                                reportDateToValue = time2.ToShortDateString();
                             }
                             else
                             {
-                                str3 = str3 + " - " + DateTime.Parse(parameter3.Value).ToShortDateString();
+                                reportDateToValue = reportDateToValue + " - " + DateTime.Parse(parameter3.Value).ToShortDateString();
                             }
                         }
-                        field.Text = str3;
+                        field.Text = reportDateToValue;
                         break;
                 }
             }
