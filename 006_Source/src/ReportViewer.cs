@@ -359,8 +359,7 @@ namespace TORVORIX.Reports
                         {
                             if (reportDateValue.Length == 0)
                             {
-                                DateTime time = DateTime.Parse(parameter2.Value);
-                                reportDateValue = time.ToShortDateString();
+                                reportDateValue = DateTime.Parse(parameter2.Value).ToShortDateString();
                             }
                             else
                             {
@@ -375,8 +374,7 @@ namespace TORVORIX.Reports
                         {
                             if (reportDateToValue.Length == 0)
                             {
-                                DateTime time2 = DateTime.Parse(parameter3.Value);
-                                reportDateToValue = time2.ToShortDateString();
+                                reportDateToValue = DateTime.Parse(parameter3.Value).ToShortDateString();
                             }
                             else
                             {
