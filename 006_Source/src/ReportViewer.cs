@@ -355,50 +355,50 @@ namespace TORVORIX.Reports
                         break;
                     case "lblReportDateValue":
                         string reportDateValue = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (reportDateValue.Length == 0)
                             {
-                                reportDateValue = DateTime.Parse(parameter2.Value).ToShortDateString();
+                                reportDateValue = DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                             else
                             {
-                                reportDateValue = reportDateValue + " - " + DateTime.Parse(parameter2.Value).ToShortDateString();
+                                reportDateValue = reportDateValue + " - " + DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                         }
                         field.Text = reportDateValue;
                         break;
                     case "lblReportDateToValue":
                         string reportDateToValue = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
                             if (reportDateToValue.Length == 0)
                             {
-                                reportDateToValue = DateTime.Parse(parameter3.Value).ToShortDateString();
+                                reportDateToValue = DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                             else
                             {
-                                reportDateToValue = reportDateToValue + " - " + DateTime.Parse(parameter3.Value).ToShortDateString();
+                                reportDateToValue = reportDateToValue + " - " + DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                         }
                         field.Text = reportDateToValue;
                         break;
                 }
             }
-            foreach (Field field2 in this.c1Report1.Sections.Footer.Fields)
+            foreach (Field field in this.c1Report1.Sections.Footer.Fields)
             {
-                if (field2.Subreport != null)
+                if (field.Subreport != null)
                 {
                     Log.Write("Assigning Subreport's DataSet to the Report's Footer's SubReport");
-                    field2.Subreport.DataSource.ConnectionString = Utility.ConnectionString;
-                    if (field2.Name == "subSummaryReport1")
+                    field.Subreport.DataSource.ConnectionString = Utility.ConnectionString;
+                    if (field.Name == "subSummaryReport1")
                     {
                         if (this.Parms != null)
                         {
                             DataSet reportData = this._reports.GetReportData(this.reportName, this.Parms);
                             if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = reportData.Tables[1];
+                                field.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                         else
@@ -406,17 +406,17 @@ namespace TORVORIX.Reports
                             DataSet reportData = this._reports.GetReportData(this.reportName);
                             if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = reportData.Tables[1];
+                                field.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                     }
-                    field2.Visible = true;
+                    field.Visible = true;
                 }
             }
             bool isPrintableSize = false;
-            foreach (string str4 in PrinterSettings.InstalledPrinters)
+            foreach (string printerName in PrinterSettings.InstalledPrinters)
             {
-                this.c1Report1.Document.PrinterSettings.PrinterName = str4;
+                this.c1Report1.Document.PrinterSettings.PrinterName = printerName;
                 for (int i = 0; i < this.c1Report1.Document.PrinterSettings.PaperSizes.Count; i++)
                 {
                     if (this.c1Report1.Document.PrinterSettings.PaperSizes[i].Width >= 850)
