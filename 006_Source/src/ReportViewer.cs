@@ -457,17 +457,17 @@ namespace TORVORIX.Reports
         private int GetPageCount()
         {
             Type type = typeof(PrintPreviewControl);
-            MethodInfo info = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            info.Invoke(this.printPreviewControl, null);
-            FieldInfo info2 = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? type.GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo invalidatePreview = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            invalidatePreview.Invoke(this.printPreviewControl, null);
+            FieldInfo pageInfoField = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? type.GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
             PrintController printController = this.c1Report1.Document.PrintController;
             PreviewPrintController previewController = new PreviewPrintController();
             this.c1Report1.Document.PrintController = previewController;
             this.c1Report1.Document.Print();
             this.c1Report1.Document.PrintController = printController;
-            info2.SetValue(this.printPreviewControl, previewController.GetPreviewPageInfo());
-            PreviewPageInfo[] infoArray = (PreviewPageInfo[]) info2.GetValue(this.printPreviewControl);
-            return infoArray.Length;
+            pageInfoField.SetValue(this.printPreviewControl, previewController.GetPreviewPageInfo());
+            PreviewPageInfo[] pageInfos = (PreviewPageInfo[]) pageInfoField.GetValue(this.printPreviewControl);
+            return pageInfos.Length;
         }
 
         private void cmbPageNbr_SelectedIndexChanged(object sender, EventArgs e)
