@@ -241,10 +241,10 @@ namespace TORVORIX.Reports
             }
             if ((this.reportName == "ORC201C") || (this.reportName == "ORC201R"))
             {
-                DataSet set = this._reports.GetReportData(this.reportName);
-                if (set != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -311,10 +311,10 @@ namespace TORVORIX.Reports
             this.c1Report1.DataSource.ConnectionString = Utility.ConnectionString;
             if (this.Parms != null)
             {
-                DataSet set = this._reports.GetReportData(this.reportName, this.Parms);
-                if (set != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName, this.Parms);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -323,10 +323,10 @@ namespace TORVORIX.Reports
             }
             else
             {
-                DataSet set2 = this._reports.GetReportData(this.reportName);
-                if (set2 != null)
+                DataSet reportData = this._reports.GetReportData(this.reportName);
+                if (reportData != null)
                 {
-                    this.c1Report1.DataSource.Recordset = set2.Tables[0];
+                    this.c1Report1.DataSource.Recordset = reportData.Tables[0];
                 }
                 else
                 {
@@ -354,71 +354,69 @@ namespace TORVORIX.Reports
                         }
                         break;
                     case "lblReportDateValue":
-                        string str2 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter2 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
+                        string reportDateValue = string.Empty;
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
-                            if (str2.Length == 0)
+                            if (reportDateValue.Length == 0)
                             {
-                                DateTime time = DateTime.Parse(parameter2.Value);
-                                str2 = time.ToShortDateString();
+                                reportDateValue = DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                             else
                             {
-                                str2 = str2 + " - " + DateTime.Parse(parameter2.Value).ToShortDateString();
+                                reportDateValue = reportDateValue + " - " + DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                         }
-                        field.Text = str2;
+                        field.Text = reportDateValue;
                         break;
                     case "lblReportDateToValue":
-                        string str3 = string.Empty;
-                        foreach (TORVORIX.Common.DataObjects.Parameter parameter3 in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
+                        string reportDateToValue = string.Empty;
+                        foreach (TORVORIX.Common.DataObjects.Parameter parameter in this.Parms ?? new List<TORVORIX.Common.DataObjects.Parameter>())
                         {
-                            if (str3.Length == 0)
+                            if (reportDateToValue.Length == 0)
                             {
-                                DateTime time2 = DateTime.Parse(parameter3.Value);
-                                str3 = time2.ToShortDateString();
+                                reportDateToValue = DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                             else
                             {
-                                str3 = str3 + " - " + DateTime.Parse(parameter3.Value).ToShortDateString();
+                                reportDateToValue = reportDateToValue + " - " + DateTime.Parse(parameter.Value).ToShortDateString();
                             }
                         }
-                        field.Text = str3;
+                        field.Text = reportDateToValue;
                         break;
                 }
             }
-            foreach (Field field2 in this.c1Report1.Sections.Footer.Fields)
+            foreach (Field field in this.c1Report1.Sections.Footer.Fields)
             {
-                if (field2.Subreport != null)
+                if (field.Subreport != null)
                 {
                     Log.Write("Assigning Subreport's DataSet to the Report's Footer's SubReport");
-                    field2.Subreport.DataSource.ConnectionString = Utility.ConnectionString;
-                    if (field2.Name == "subSummaryReport1")
+                    field.Subreport.DataSource.ConnectionString = Utility.ConnectionString;
+                    if (field.Name == "subSummaryReport1")
                     {
                         if (this.Parms != null)
                         {
-                            DataSet set5 = this._reports.GetReportData(this.reportName, this.Parms);
-                            if (set5.Tables.Count > 1)
+                            DataSet reportData = this._reports.GetReportData(this.reportName, this.Parms);
+                            if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = set5.Tables[1];
+                                field.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                         else
                         {
-                            DataSet set6 = this._reports.GetReportData(this.reportName);
-                            if (set6.Tables.Count > 1)
+                            DataSet reportData = this._reports.GetReportData(this.reportName);
+                            if (reportData.Tables.Count > 1)
                             {
-                                field2.Subreport.DataSource.Recordset = set6.Tables[1];
+                                field.Subreport.DataSource.Recordset = reportData.Tables[1];
                             }
                         }
                     }
-                    field2.Visible = true;
+                    field.Visible = true;
                 }
             }
             bool isPrintableSize = false;
-            foreach (string str4 in PrinterSettings.InstalledPrinters)
+            foreach (string printerName in PrinterSettings.InstalledPrinters)
             {
-                this.c1Report1.Document.PrinterSettings.PrinterName = str4;
+                this.c1Report1.Document.PrinterSettings.PrinterName = printerName;
                 for (int i = 0; i < this.c1Report1.Document.PrinterSettings.PaperSizes.Count; i++)
                 {
                     if (this.c1Report1.Document.PrinterSettings.PaperSizes[i].Width >= 850)
@@ -459,17 +457,17 @@ namespace TORVORIX.Reports
         private int GetPageCount()
         {
             Type type = typeof(PrintPreviewControl);
-            MethodInfo info = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            info.Invoke(this.printPreviewControl, null);
-            FieldInfo info2 = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? type.GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
+            MethodInfo invalidatePreview = type.GetMethod("InvalidatePreview", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            invalidatePreview.Invoke(this.printPreviewControl, null);
+            FieldInfo pageInfoField = type.GetField("pageInfo", BindingFlags.Instance | BindingFlags.NonPublic) ?? type.GetField("page_infos", BindingFlags.Instance | BindingFlags.NonPublic);
             PrintController printController = this.c1Report1.Document.PrintController;
             PreviewPrintController previewController = new PreviewPrintController();
             this.c1Report1.Document.PrintController = previewController;
             this.c1Report1.Document.Print();
             this.c1Report1.Document.PrintController = printController;
-            info2.SetValue(this.printPreviewControl, previewController.GetPreviewPageInfo());
-            PreviewPageInfo[] infoArray = (PreviewPageInfo[]) info2.GetValue(this.printPreviewControl);
-            return infoArray.Length;
+            pageInfoField.SetValue(this.printPreviewControl, previewController.GetPreviewPageInfo());
+            PreviewPageInfo[] pageInfos = (PreviewPageInfo[]) pageInfoField.GetValue(this.printPreviewControl);
+            return pageInfos.Length;
         }
 
         private void cmbPageNbr_SelectedIndexChanged(object sender, EventArgs e)
