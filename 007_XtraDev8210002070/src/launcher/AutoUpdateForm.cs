@@ -273,14 +273,14 @@ public sealed class UpdateForm : Form
         btnOk.Enabled = true;
     }
 
-    private bool DoInstallation(string programPath, string finalPath, bool IssSetup)
+    private bool DoInstallation(string programPath, string arguments, bool IssSetup)
     {
         try
         {
             Process patchProcess;
             if (IssSetup)
             {
-                patchProcess = Process.Start(programPath, finalPath);
+                patchProcess = Process.Start(programPath, arguments);
             }
             else
             {
@@ -289,7 +289,7 @@ public sealed class UpdateForm : Form
                 this.listBox1.Refresh();
 
                 ProcessStartInfo processInfo = new ProcessStartInfo(programPath);
-                processInfo.Arguments = finalPath;
+                processInfo.Arguments = arguments;
                 processInfo.RedirectStandardOutput = true;
                 processInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 processInfo.UseShellExecute = false;
