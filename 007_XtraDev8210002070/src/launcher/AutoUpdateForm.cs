@@ -209,11 +209,11 @@ public sealed class UpdateForm : Form
         }
     }
 
-    public void ApplyUpdate(string amBtn)
+    public void ApplyUpdate(string mode)
     {
         string patcher = string.Empty;
 
-        if (amBtn == "OK")
+        if (mode == "OK")
         {
             
             if (File.Exists(Application.StartupPath + @"\var\patcher_64.exe"))
