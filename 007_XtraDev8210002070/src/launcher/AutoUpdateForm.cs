@@ -93,7 +93,7 @@ public sealed class UpdateForm : Form
         btnOk.Enabled = true;
     }
 
-    private void Update(double Check_x64)
+    private void DownloadUpdate(double Check_x64)
     {
 
         lblStatus.Text = "Initializing ftp";
