@@ -93,7 +93,7 @@ public sealed class UpdateForm : Form
         btnOk.Enabled = true;
     }
 
-    private void Update(double Check_x64)
+    private void DownloadUpdate(double Check_x64)
     {
 
         lblStatus.Text = "Initializing ftp";
@@ -209,11 +209,11 @@ public sealed class UpdateForm : Form
         }
     }
 
-    public void ApplyUpdate(string amBtn)
+    public void ApplyUpdate(string mode)
     {
         string patcher = string.Empty;
 
-        if (amBtn == "OK")
+        if (mode == "OK")
         {
             
             if (File.Exists(Application.StartupPath + @"\var\patcher_64.exe"))
@@ -273,14 +273,14 @@ public sealed class UpdateForm : Form
         btnOk.Enabled = true;
     }
 
-    private bool DoInstallation(string programPath, string finalPath, bool IssSetup)
+    private bool DoInstallation(string programPath, string arguments, bool IssSetup)
     {
         try
         {
             Process patchProcess;
             if (IssSetup)
             {
-                patchProcess = Process.Start(programPath, finalPath);
+                patchProcess = Process.Start(programPath, arguments);
             }
             else
             {
@@ -289,7 +289,7 @@ public sealed class UpdateForm : Form
                 this.listBox1.Refresh();
 
                 ProcessStartInfo processInfo = new ProcessStartInfo(programPath);
-                processInfo.Arguments = finalPath;
+                processInfo.Arguments = arguments;
                 processInfo.RedirectStandardOutput = true;
                 processInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 processInfo.UseShellExecute = false;
