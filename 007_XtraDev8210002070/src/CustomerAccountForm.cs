@@ -32,7 +32,7 @@ public sealed class CustomerAccountForm : Form
 			Close();
 		}
 		else
-			MessageBox.Show(StringLookup.ayy(214353020));
+			MessageBox.Show(StringLookup.GetString(214353020));
 	}
 
 	private void button1_Click(object sender, System.EventArgs e)
@@ -61,35 +61,35 @@ public sealed class CustomerAccountForm : Form
 		// 
 		this.lblactivation.AutoSize = true;
 		this.lblactivation.Location = new System.Drawing.Point(12, 15);
-		this.lblactivation.Name = StringLookup.ayy(214329031);
+		this.lblactivation.Name = StringLookup.GetString(214329031);
 		this.lblactivation.Size = new System.Drawing.Size(96, 13);
 		this.lblactivation.TabIndex = 0;
-		this.lblactivation.Text = StringLookup.ayy(214352970);
+		this.lblactivation.Text = StringLookup.GetString(214352970);
 		// 
 		// txtlicensekey
 		// 
 		this.txtlicensekey.Location = new System.Drawing.Point(112, 12);
-		this.txtlicensekey.Name = StringLookup.ayy(214352946);
+		this.txtlicensekey.Name = StringLookup.GetString(214352946);
 		this.txtlicensekey.Size = new System.Drawing.Size(128, 20);
 		this.txtlicensekey.TabIndex = 1;
 		// 
 		// cmdactivate
 		// 
 		this.cmdactivate.Location = new System.Drawing.Point(51, 54);
-		this.cmdactivate.Name = StringLookup.ayy(214323763);
+		this.cmdactivate.Name = StringLookup.GetString(214323763);
 		this.cmdactivate.Size = new System.Drawing.Size(75, 23);
 		this.cmdactivate.TabIndex = 2;
-		this.cmdactivate.Text = StringLookup.ayy(214323759);
+		this.cmdactivate.Text = StringLookup.GetString(214323759);
 		this.cmdactivate.UseVisualStyleBackColor = true;
 		this.cmdactivate.Click += new System.EventHandler(this.cmdActivate_Click);
 		// 
 		// button1
 		// 
 		this.button1.Location = new System.Drawing.Point(132, 54);
-		this.button1.Name = StringLookup.ayy(214328346);
+		this.button1.Name = StringLookup.GetString(214328346);
 		this.button1.Size = new System.Drawing.Size(75, 23);
 		this.button1.TabIndex = 3;
-		this.button1.Text = StringLookup.ayy(214328330);
+		this.button1.Text = StringLookup.GetString(214328330);
 		this.button1.UseVisualStyleBackColor = true;
 		this.button1.Click += new System.EventHandler(this.button1_Click);
 		// 
@@ -105,9 +105,9 @@ public sealed class CustomerAccountForm : Form
 		this.Controls.Add(this.cmdactivate);
 		this.Controls.Add(this.txtlicensekey);
 		this.Controls.Add(this.lblactivation);
-		this.Name = StringLookup.ayy(214352931);
+		this.Name = StringLookup.GetString(214352931);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-		this.Text = StringLookup.ayy(214352918);
+		this.Text = StringLookup.GetString(214352918);
 		this.ResumeLayout(false);
 		this.PerformLayout();
 	}

@@ -54,7 +54,7 @@ public sealed class EmployeeListForm : Form
 		this.dataGridView1.AlternatingRowsDefaultCellStyle = cellStyle;
 		this.dataGridView1.ColumnHeadersHeightSizeMode = System.Windows.Forms.DataGridViewColumnHeadersHeightSizeMode.AutoSize;
 		this.dataGridView1.Location = new System.Drawing.Point(12, 12);
-		this.dataGridView1.Name = StringLookup.ayy(214352775);
+		this.dataGridView1.Name = StringLookup.GetString(214352775);
 		this.dataGridView1.ReadOnly = true;
 		this.dataGridView1.RowHeadersVisible = false;
 		this.dataGridView1.ScrollBars = System.Windows.Forms.ScrollBars.Vertical;
@@ -67,30 +67,30 @@ public sealed class EmployeeListForm : Form
 		// cmddelete
 		// 
 		this.cmddelete.Location = new System.Drawing.Point(332, 277);
-		this.cmddelete.Name = StringLookup.ayy(214325227);
+		this.cmddelete.Name = StringLookup.GetString(214325227);
 		this.cmddelete.Size = new System.Drawing.Size(75, 30);
 		this.cmddelete.TabIndex = 30;
-		this.cmddelete.Text = StringLookup.ayy(214325211);
+		this.cmddelete.Text = StringLookup.GetString(214325211);
 		this.cmddelete.UseVisualStyleBackColor = true;
 		this.cmddelete.Click += new System.EventHandler(this.cmddelete_Click);
 		// 
 		// cmdedit
 		// 
 		this.cmdedit.Location = new System.Drawing.Point(251, 277);
-		this.cmdedit.Name = StringLookup.ayy(214325204);
+		this.cmdedit.Name = StringLookup.GetString(214325204);
 		this.cmdedit.Size = new System.Drawing.Size(75, 30);
 		this.cmdedit.TabIndex = 29;
-		this.cmdedit.Text = StringLookup.ayy(214325190);
+		this.cmdedit.Text = StringLookup.GetString(214325190);
 		this.cmdedit.UseVisualStyleBackColor = true;
 		this.cmdedit.Click += new System.EventHandler(this.cmdedit_Click);
 		// 
 		// cmdnew
 		// 
 		this.cmdnew.Location = new System.Drawing.Point(170, 277);
-		this.cmdnew.Name = StringLookup.ayy(214367737);
+		this.cmdnew.Name = StringLookup.GetString(214367737);
 		this.cmdnew.Size = new System.Drawing.Size(75, 30);
 		this.cmdnew.TabIndex = 28;
-		this.cmdnew.Text = StringLookup.ayy(214334222);
+		this.cmdnew.Text = StringLookup.GetString(214334222);
 		this.cmdnew.UseVisualStyleBackColor = true;
 		this.cmdnew.Click += new System.EventHandler(this.cmdnew_Click);
 		// 
@@ -104,11 +104,11 @@ public sealed class EmployeeListForm : Form
 		this.Controls.Add(this.cmdedit);
 		this.Controls.Add(this.cmdnew);
 		this.Controls.Add(this.dataGridView1);
-		this.Icon = ((System.Drawing.Icon)(resources.GetObject(StringLookup.ayy(214328788))));
+		this.Icon = ((System.Drawing.Icon)(resources.GetObject(StringLookup.GetString(214328788))));
 		this.MinimizeBox = false;
-		this.Name = StringLookup.ayy(214352746);
+		this.Name = StringLookup.GetString(214352746);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-		this.Text = StringLookup.ayy(214352729);
+		this.Text = StringLookup.GetString(214352729);
 		this.Load += new System.EventHandler(this.frmEmployees_Load);
 		((System.ComponentModel.ISupportInitialize)(this.c1SizerLight1)).EndInit();
 		((System.ComponentModel.ISupportInitialize)(this.dataGridView1)).EndInit();
@@ -133,7 +133,7 @@ public sealed class EmployeeListForm : Form
 		dataGridView1.AutoSizeColumnsMode = DataGridViewAutoSizeColumnsMode.DisplayedCells;
 		dataGridView1.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.DisplayedCells;
 		dataGridView1.AlternatingRowsDefaultCellStyle.BackColor = Color.SeaShell;
-		dataGridView1.Columns[2].DefaultCellStyle.Format = StringLookup.ayy(214352717);
+		dataGridView1.Columns[2].DefaultCellStyle.Format = StringLookup.GetString(214352717);
 
 		dataGridView1.Sort(dataGridView1.Columns[1], System.ComponentModel.ListSortDirection.Ascending);
 	}
@@ -169,18 +169,18 @@ public sealed class EmployeeListForm : Form
 
 		if (dataGridView1.Rows.Count == 1)
 		{
-			MessageBox.Show(StringLookup.ayy(214352709));
+			MessageBox.Show(StringLookup.GetString(214352709));
 			return;
 		}
 
-		if (System.Windows.Forms.MessageBox.Show(StringLookup.ayy(214352643),
-			StringLookup.ayy(214324958), MessageBoxButtons.YesNo,
+		if (System.Windows.Forms.MessageBox.Show(StringLookup.GetString(214352643),
+			StringLookup.GetString(214324958), MessageBoxButtons.YesNo,
 			MessageBoxIcon.Question) == DialogResult.Yes)
 		{
 			if (!objemp.DeleteEmployee(dataGridView1.SelectedRows[0].Cells[0].Value.ToString()))
 			{
-				System.Windows.Forms.MessageBox.Show(StringLookup.ayy(214352073),
-					StringLookup.ayy(214328577), MessageBoxButtons.OK, MessageBoxIcon.Stop);
+				System.Windows.Forms.MessageBox.Show(StringLookup.GetString(214352073),
+					StringLookup.GetString(214328577), MessageBoxButtons.OK, MessageBoxIcon.Stop);
 				return;
 			}
 			else

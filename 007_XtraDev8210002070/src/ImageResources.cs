@@ -18,7 +18,7 @@ internal sealed class ImageResources
 	{
 		if (ReferenceEquals(resourceManager, null))
 		{
-			System.Resources.ResourceManager manager = new System.Resources.ResourceManager(StringLookup.ayy(214352570), typeof(ImageResources).Assembly);
+			System.Resources.ResourceManager manager = new System.Resources.ResourceManager(StringLookup.GetString(214352570), typeof(ImageResources).Assembly);
 			resourceManager = manager;
 		}
 		return resourceManager;
@@ -36,31 +36,31 @@ internal sealed class ImageResources
 
 	internal static Bitmap GetBitmapOne()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352538), resourceCulture);
+		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352538), resourceCulture);
 		return (Bitmap)obj;
 	}
 
 	internal static Bitmap GetBitmapTwo()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352532), resourceCulture);
+		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352532), resourceCulture);
 		return (Bitmap)obj;
 	}
 
 	internal static Bitmap GetBitmapThree()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352506), resourceCulture);
+		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352506), resourceCulture);
 		return (Bitmap)obj;
 	}
 
 	internal static Bitmap GetBitmapFour()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352489), resourceCulture);
+		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352489), resourceCulture);
 		return (Bitmap)obj;
 	}
 
 	internal static Bitmap GetBitmapFive()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.ayy(214352485), resourceCulture);
+		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352485), resourceCulture);
 		return (Bitmap)obj;
 	}
 }

@@ -368,9 +368,9 @@ partial class PointOfSaleForm
         // 
         // menuEditCompanySettings
         // 
-        this.menuEditCompanySettings.Name = StringLookup.ayy(214320819);
+        this.menuEditCompanySettings.Name = StringLookup.GetString(214320819);
         this.menuEditCompanySettings.Size = new System.Drawing.Size(171, 22);
-        this.menuEditCompanySettings.Text = StringLookup.ayy(214320778);
+        this.menuEditCompanySettings.Text = StringLookup.GetString(214320778);
         this.menuEditCompanySettings.Click += new System.EventHandler(this.menuEditCompanySettings_Click);
         // 
         // menuEditSeparator1
@@ -386,22 +386,22 @@ partial class PointOfSaleForm
         this.menuReportTimeIn,
         this.menuEditProductsSeparator,
         this.menuEditInventory});
-        this.menuEditProducts.Name = StringLookup.ayy(214320728);
+        this.menuEditProducts.Name = StringLookup.GetString(214320728);
         this.menuEditProducts.Size = new System.Drawing.Size(171, 22);
-        this.menuEditProducts.Text = StringLookup.ayy(214320697);
+        this.menuEditProducts.Text = StringLookup.GetString(214320697);
         // 
         // menuEditCategories
         // 
-        this.menuEditCategories.Name = StringLookup.ayy(214320686);
+        this.menuEditCategories.Name = StringLookup.GetString(214320686);
         this.menuEditCategories.Size = new System.Drawing.Size(142, 22);
-        this.menuEditCategories.Text = StringLookup.ayy(214321104);
+        this.menuEditCategories.Text = StringLookup.GetString(214321104);
         this.menuEditCategories.Click += new System.EventHandler(this.menuEditCategories_Click);
         // 
         // menuEditDepartments
         // 
-        this.menuEditDepartments.Name = StringLookup.ayy(214321149);
+        this.menuEditDepartments.Name = StringLookup.GetString(214321149);
         this.menuEditDepartments.Size = new System.Drawing.Size(142, 22);
-        this.menuEditDepartments.Text = StringLookup.ayy(214320655);
+        this.menuEditDepartments.Text = StringLookup.GetString(214320655);
         this.menuEditDepartments.Click += new System.EventHandler(this.menuEditDepartments_Click);
         // 
         // menuReportTimeIn
@@ -413,14 +413,14 @@ partial class PointOfSaleForm
         // 
         // menuEditProductsSeparator
         // 
-        this.menuEditProductsSeparator.Name = StringLookup.ayy(214321040);
+        this.menuEditProductsSeparator.Name = StringLookup.GetString(214321040);
         this.menuEditProductsSeparator.Size = new System.Drawing.Size(139, 6);
         // 
         // menuEditInventory
         // 
-        this.menuEditInventory.Name = StringLookup.ayy(214321022);
+        this.menuEditInventory.Name = StringLookup.GetString(214321022);
         this.menuEditInventory.Size = new System.Drawing.Size(142, 22);
-        this.menuEditInventory.Text = StringLookup.ayy(214320989);
+        this.menuEditInventory.Text = StringLookup.GetString(214320989);
         this.menuEditInventory.Click += new System.EventHandler(this.menuEditInventory_Click);
         // 
         // menuEditSeparator2
@@ -444,7 +444,7 @@ partial class PointOfSaleForm
         // 
         // menuEditSeparator3
         // 
-        this.menuEditSeparator3.Name = StringLookup.ayy(214320287);
+        this.menuEditSeparator3.Name = StringLookup.GetString(214320287);
         this.menuEditSeparator3.Size = new System.Drawing.Size(168, 6);
         // 
         // menuEditBackupDatabase
@@ -526,9 +526,9 @@ partial class PointOfSaleForm
         this.menuReportCashDrawer,
         this.menuToolsSeparator,
         this.menuToolsMassEmail});
-        this.menuTools.Name = StringLookup.ayy(214319750);
+        this.menuTools.Name = StringLookup.GetString(214319750);
         this.menuTools.Size = new System.Drawing.Size(58, 20);
-        this.menuTools.Text = StringLookup.ayy(214319719);
+        this.menuTools.Text = StringLookup.GetString(214319719);
         // 
         // menuReportCashDrawer
         // 
@@ -539,9 +539,9 @@ partial class PointOfSaleForm
         // 
         // menuReportViewer
         // 
-        this.menuReportViewer.Name = StringLookup.ayy(214319641);
+        this.menuReportViewer.Name = StringLookup.GetString(214319641);
         this.menuReportViewer.Size = new System.Drawing.Size(59, 20);
-        this.menuReportViewer.Text = StringLookup.ayy(214320120);
+        this.menuReportViewer.Text = StringLookup.GetString(214320120);
         this.menuReportViewer.Click += new System.EventHandler(this.menuReportViewer_Click);
         // 
         // menuHelp
@@ -550,22 +550,22 @@ partial class PointOfSaleForm
         this.menuHistoryBrowser,
         this.menuHelpRegister,
         this.menuHelpAbout});
-        this.menuHelp.Name = StringLookup.ayy(214320107);
+        this.menuHelp.Name = StringLookup.GetString(214320107);
         this.menuHelp.Size = new System.Drawing.Size(44, 20);
-        this.menuHelp.Text = StringLookup.ayy(214320087);
+        this.menuHelp.Text = StringLookup.GetString(214320087);
         // 
         // menuHistoryBrowser
         // 
         this.menuHistoryBrowser.Name = "menuHistoryBrowser";
         this.menuHistoryBrowser.Size = new System.Drawing.Size(140, 22);
-        this.menuHistoryBrowser.Text = StringLookup.ayy(214320033);
+        this.menuHistoryBrowser.Text = StringLookup.GetString(214320033);
         this.menuHistoryBrowser.Click += new System.EventHandler(this.menuHistoryBrowser_Click);
         // 
         // menuHelpRegister
         // 
-        this.menuHelpRegister.Name = StringLookup.ayy(214320020);
+        this.menuHelpRegister.Name = StringLookup.GetString(214320020);
         this.menuHelpRegister.Size = new System.Drawing.Size(140, 22);
-        this.menuHelpRegister.Text = StringLookup.ayy(214319988);
+        this.menuHelpRegister.Text = StringLookup.GetString(214319988);
         this.menuHelpRegister.Click += new System.EventHandler(this.menuHelpRegister_Click);
         // 
         // menuHelpAbout
@@ -585,14 +585,14 @@ partial class PointOfSaleForm
         // 
         // menuToolsSeparator
         // 
-        this.menuToolsSeparator.Name = StringLookup.ayy(214319358);
+        this.menuToolsSeparator.Name = StringLookup.GetString(214319358);
         this.menuToolsSeparator.Size = new System.Drawing.Size(149, 6);
         // 
         // menuToolsMassEmail
         // 
-        this.menuToolsMassEmail.Name = StringLookup.ayy(214319332);
+        this.menuToolsMassEmail.Name = StringLookup.GetString(214319332);
         this.menuToolsMassEmail.Size = new System.Drawing.Size(152, 22);
-        this.menuToolsMassEmail.Text = StringLookup.ayy(214319301);
+        this.menuToolsMassEmail.Text = StringLookup.GetString(214319301);
         this.menuToolsMassEmail.Click += new System.EventHandler(this.menuToolsMassEmail_Click);
         // 
         // PointOfSaleForm
@@ -618,7 +618,7 @@ partial class PointOfSaleForm
         this.Controls.Add(this.listView1);
         this.Icon = ((System.Drawing.Icon)(resources.GetObject("$this.Icon")));
         this.KeyPreview = true;
-        this.Name = StringLookup.ayy(214357746);
+        this.Name = StringLookup.GetString(214357746);
         this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
         this.Load += new System.EventHandler(this.PointOfSaleForm_Load);
         this.Activated += new System.EventHandler(this.PointOfSaleForm_Activated);

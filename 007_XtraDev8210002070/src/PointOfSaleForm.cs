@@ -89,7 +89,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			Directory.Delete(TORVORIX.Common.Utility.AppFolderPath + "Temp\\", true);
 
 		//Change the title to reflect the current version
-		this.Text = StringLookup.ayy(214329490)
+		this.Text = StringLookup.GetString(214329490)
 			+ TORVORIX.Common.Utility.GetVersionInformation()
 			+ " " + TORVORIX.Common.Settings.Name;
 
@@ -433,7 +433,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 		if (e.KeyCode == Keys.F9)
 		{
-			MessageBox.Show(this, StringLookup.ayy(214333437));
+			MessageBox.Show(this, StringLookup.GetString(214333437));
 			DatabaseConnectionForm databaseConnectionForm = new DatabaseConnectionForm();
 			databaseConnectionForm.ShowDialog();
 		}
@@ -547,7 +547,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 	private void menuReportReprintReceipt_Click(object sender, System.EventArgs e)
 	{
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -586,7 +586,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		TORVORIX.Common.Utility.EmailReceipt = true;
 
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -619,7 +619,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 						// Send the receipt
 						MessageBox.Show(rm.SendEmailWithAttachment(TORVORIX.Common.Utility.EmailReceiptAddress,
 							TORVORIX.Common.Settings.Email, TORVORIX.Common.Settings.SmtpServer, 25, TORVORIX.Common.Settings.EmailUsername,
-							TORVORIX.Common.Settings.EmailPassword, false, TORVORIX.Common.Settings.Name + StringLookup.ayy(214335172),
+							TORVORIX.Common.Settings.EmailPassword, false, TORVORIX.Common.Settings.Name + StringLookup.GetString(214335172),
 							TORVORIX.Common.Utility.EmailReceiptMessage, "PDF", TORVORIX.Common.Utility.AppFolderPath + "Temp\\AutoSave.pdf"));
 					}
 				}
@@ -647,7 +647,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		}
 
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -663,7 +663,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 				/* Confirm the void option with the user
 				 */
 				if (MessageBox.Show("¿Usted está seguro que desea anular el comprobante?",
-					StringLookup.ayy(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					StringLookup.GetString(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					if (orderManager.VoidTransaction(order.Id))
 					{
@@ -733,7 +733,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 				// Confirm the refund option with the user
 				if (!refundWithNoReceipt && MessageBox.Show("¿Usted está seguro que desea hacer ésta " + "devolución?",
-					StringLookup.ayy(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					StringLookup.GetString(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					TORVORIX.Common.DataObjects.Parameter parameter = new TORVORIX.Common.DataObjects.Parameter();
 					parameter.Name = "[TORVORIX.Receipts].[Refund]";
@@ -998,7 +998,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		{
 			MessageBox.Show(this, "No se pudo encontrar el archivo Historial Web de POS."
 				+ " Por favor verifique que Microsoft Internet Explorer esté instalado en su computadora."
-				, StringLookup.ayy(214334779), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				, StringLookup.GetString(214334779), MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 	}
 	#endregion

@@ -37,40 +37,40 @@ public sealed class SettingsForm : Form
 		// 
 		this.lblserverwarning.AutoSize = true;
 		this.lblserverwarning.Location = new System.Drawing.Point(11, 11);
-		this.lblserverwarning.Name = StringLookup.ayy(214329031);
+		this.lblserverwarning.Name = StringLookup.GetString(214329031);
 		this.lblserverwarning.Size = new System.Drawing.Size(201, 13);
 		this.lblserverwarning.TabIndex = 0;
-		this.lblserverwarning.Text = StringLookup.ayy(214352467);
+		this.lblserverwarning.Text = StringLookup.GetString(214352467);
 		// 
 		// rdolocal
 		// 
 		this.rdolocal.AutoSize = true;
 		this.rdolocal.Location = new System.Drawing.Point(37, 35);
-		this.rdolocal.Name = StringLookup.ayy(214352416);
+		this.rdolocal.Name = StringLookup.GetString(214352416);
 		this.rdolocal.Size = new System.Drawing.Size(89, 17);
 		this.rdolocal.TabIndex = 1;
 		this.rdolocal.TabStop = true;
-		this.rdolocal.Text = StringLookup.ayy(214352412);
+		this.rdolocal.Text = StringLookup.GetString(214352412);
 		this.rdolocal.UseVisualStyleBackColor = true;
 		// 
 		// rdoglobal
 		// 
 		this.rdoglobal.AutoSize = true;
 		this.rdoglobal.Location = new System.Drawing.Point(37, 58);
-		this.rdoglobal.Name = StringLookup.ayy(214352384);
+		this.rdoglobal.Name = StringLookup.GetString(214352384);
 		this.rdoglobal.Size = new System.Drawing.Size(148, 17);
 		this.rdoglobal.TabIndex = 2;
 		this.rdoglobal.TabStop = true;
-		this.rdoglobal.Text = StringLookup.ayy(214352883);
+		this.rdoglobal.Text = StringLookup.GetString(214352883);
 		this.rdoglobal.UseVisualStyleBackColor = true;
 		// 
 		// cmdsave
 		// 
 		this.cmdsave.Location = new System.Drawing.Point(74, 85);
-		this.cmdsave.Name = StringLookup.ayy(214352850);
+		this.cmdsave.Name = StringLookup.GetString(214352850);
 		this.cmdsave.Size = new System.Drawing.Size(75, 23);
 		this.cmdsave.TabIndex = 3;
-		this.cmdsave.Text = StringLookup.ayy(214328125);
+		this.cmdsave.Text = StringLookup.GetString(214328125);
 		this.cmdsave.UseVisualStyleBackColor = true;
 		this.cmdsave.Click += new System.EventHandler(this.cmdsave_Click);
 		// 
@@ -84,9 +84,9 @@ public sealed class SettingsForm : Form
 		this.Controls.Add(this.rdoglobal);
 		this.Controls.Add(this.rdolocal);
 		this.Controls.Add(this.lblserverwarning);
-		this.Name = StringLookup.ayy(214352844);
+		this.Name = StringLookup.GetString(214352844);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-		this.Text = StringLookup.ayy(214352829);
+		this.Text = StringLookup.GetString(214352829);
 		this.Load += new System.EventHandler(this.frmServerType_Load);
 		this.ResumeLayout(false);
 		this.PerformLayout();
@@ -97,12 +97,12 @@ public sealed class SettingsForm : Form
 		Configuration config = ConfigurationManager.OpenExeConfiguration(ConfigurationUserLevel.None);
 
 		if (rdolocal.Checked)
-			config.AppSettings.Settings[StringLookup.ayy(214329459)].Value = StringLookup.ayy(214329453);
+			config.AppSettings.Settings[StringLookup.GetString(214329459)].Value = StringLookup.GetString(214329453);
 		else
-			config.AppSettings.Settings[StringLookup.ayy(214329459)].Value = StringLookup.ayy(214352804);
+			config.AppSettings.Settings[StringLookup.GetString(214329459)].Value = StringLookup.GetString(214352804);
 
 		config.Save(ConfigurationSaveMode.Modified);
-		ConfigurationManager.RefreshSection(StringLookup.ayy(214352785));
+		ConfigurationManager.RefreshSection(StringLookup.GetString(214352785));
 		Close();
 	}
 

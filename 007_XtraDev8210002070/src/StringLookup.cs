@@ -3,7 +3,7 @@
 /// </summary>
 internal static class StringLookup
 {
-    internal static string ayy(int id)
+    internal static string GetString(int id)
     {
         switch (id)
         {

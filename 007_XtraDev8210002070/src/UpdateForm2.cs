@@ -34,8 +34,8 @@ public sealed class UpdateForm2 : Form
 				objUpdate.VersionMinor + "." + objUpdate.VersionRevision + "." + objUpdate.VersionBuild + "\r\n" + objUpdate.Description + "\r\n" + objUpdate.DownloadLink });
 		}
 
-		if (MessageBox.Show(this, StringLookup.ayy(214353395),
-			StringLookup.ayy(214353290), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.No)
+		if (MessageBox.Show(this, StringLookup.GetString(214353395),
+			StringLookup.GetString(214353290), MessageBoxButtons.YesNo, MessageBoxIcon.Information) == DialogResult.No)
 		{
 			this.Visible = false;
 			Close();
@@ -56,7 +56,7 @@ public sealed class UpdateForm2 : Form
 		}
 		catch
 		{
-			MessageBox.Show(this, StringLookup.ayy(214353277));
+			MessageBox.Show(this, StringLookup.GetString(214353277));
 		}
 	}
 
@@ -80,10 +80,10 @@ public sealed class UpdateForm2 : Form
 		// button1
 		// 
 		this.button1.Location = new System.Drawing.Point(224, 315);
-		this.button1.Name = StringLookup.ayy(214328110);
+		this.button1.Name = StringLookup.GetString(214328110);
 		this.button1.Size = new System.Drawing.Size(75, 23);
 		this.button1.TabIndex = 1;
-		this.button1.Text = StringLookup.ayy(214330614);
+		this.button1.Text = StringLookup.GetString(214330614);
 		this.button1.UseVisualStyleBackColor = true;
 		this.button1.Click += new System.EventHandler(this.button1_Click);
 		// 
@@ -91,17 +91,17 @@ public sealed class UpdateForm2 : Form
 		// 
 		this.webBrowser1.Location = new System.Drawing.Point(13, 12);
 		this.webBrowser1.MinimumSize = new System.Drawing.Size(20, 20);
-		this.webBrowser1.Name = StringLookup.ayy(214353198);
+		this.webBrowser1.Name = StringLookup.GetString(214353198);
 		this.webBrowser1.Size = new System.Drawing.Size(362, 286);
 		this.webBrowser1.TabIndex = 2;
 		// 
 		// button2
 		// 
 		this.button2.Location = new System.Drawing.Point(88, 315);
-		this.button2.Name = StringLookup.ayy(214353183);
+		this.button2.Name = StringLookup.GetString(214353183);
 		this.button2.Size = new System.Drawing.Size(109, 23);
 		this.button2.TabIndex = 3;
-		this.button2.Text = StringLookup.ayy(214353165);
+		this.button2.Text = StringLookup.GetString(214353165);
 		this.button2.UseVisualStyleBackColor = true;
 		this.button2.Click += new System.EventHandler(this.button2_Click);
 		// 
@@ -113,12 +113,12 @@ public sealed class UpdateForm2 : Form
 		this.Controls.Add(this.button2);
 		this.Controls.Add(this.webBrowser1);
 		this.Controls.Add(this.button1);
-		this.Icon = ((System.Drawing.Icon)(resources.GetObject(StringLookup.ayy(214328788))));
+		this.Icon = ((System.Drawing.Icon)(resources.GetObject(StringLookup.GetString(214328788))));
 		this.MaximizeBox = false;
 		this.MinimizeBox = false;
-		this.Name = StringLookup.ayy(214352631);
+		this.Name = StringLookup.GetString(214352631);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-		this.Text = StringLookup.ayy(214352601);
+		this.Text = StringLookup.GetString(214352601);
 		this.Load += new System.EventHandler(this.NewUpdates_Load);
 		this.ResumeLayout(false);
 	}
