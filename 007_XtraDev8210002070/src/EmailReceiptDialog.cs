@@ -12,7 +12,7 @@ public sealed class EmailReceiptDialog : Form
   IContainer components = null;
   private Label label1;
   private Label label2;
-  public TextBox axp;
+  public TextBox txtEmail;
   private TextBox txtMessage;
   private Button btnOk;
   private Button btnCancel;
@@ -20,7 +20,7 @@ public sealed class EmailReceiptDialog : Form
   /// <summary>
   /// True when the receipt is to be sent.
   /// </summary>
-  public bool axh;
+  public bool SendConfirmed;
 
   public EmailReceiptDialog()
   {
@@ -29,21 +29,21 @@ public sealed class EmailReceiptDialog : Form
 
   private void btnOk_Click(object sender, EventArgs e)
   {
-    if (!Utility.IsValidEmail(axp.Text))
+    if (!Utility.IsValidEmail(txtEmail.Text))
     {
       MessageBox.Show("Dirección de correo electrónico inválida.");
-      axp.SelectAll();
+      txtEmail.SelectAll();
       return;
     }
-    Utility.EmailReceiptAddress = axp.Text;
+    Utility.EmailReceiptAddress = txtEmail.Text;
     Utility.EmailReceiptMessage = txtMessage.Text;
-    axh = true;
+    SendConfirmed = true;
     Close();
   }
 
   private void btnCancel_Click(object sender, EventArgs e)
   {
-    axh = false;
+    SendConfirmed = false;
     Close();
   }
 
@@ -58,7 +58,7 @@ public sealed class EmailReceiptDialog : Form
   {
     label1 = new Label();
     label2 = new Label();
-    axp = new TextBox();
+    txtEmail = new TextBox();
     txtMessage = new TextBox();
     btnOk = new Button();
     btnCancel = new Button();
@@ -69,10 +69,10 @@ public sealed class EmailReceiptDialog : Form
     label1.Name = "label1";
     label1.Text = "Correo electrónico:";
 
-    axp.Location = new Point(120, 12);
-    axp.Name = "axp";
-    axp.Size = new Size(230, 20);
-    axp.TabIndex = 0;
+    txtEmail.Location = new Point(120, 12);
+    txtEmail.Name = "txtEmail";
+    txtEmail.Size = new Size(230, 20);
+    txtEmail.TabIndex = 0;
 
     label2.AutoSize = true;
     label2.Location = new Point(12, 42);
@@ -109,7 +109,7 @@ public sealed class EmailReceiptDialog : Form
     Controls.Add(btnOk);
     Controls.Add(txtMessage);
     Controls.Add(label2);
-    Controls.Add(axp);
+    Controls.Add(txtEmail);
     Controls.Add(label1);
     Name = "EmailReceiptDialog";
     StartPosition = FormStartPosition.CenterScreen;

@@ -606,15 +606,15 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 					reportViewerForm.ShowDialog();
 
 					// Ask the customer the address
-					EmailReceiptDialog frmWriteCAddress = new EmailReceiptDialog();
+					EmailReceiptDialog frmEmailReceipt = new EmailReceiptDialog();
 					string customerEmail = customerManager.GetCustomerEmail(rm.GetOrderData(order).Tables[0].Rows[0]["CustomerAccount"].ToString());
 					if (customerEmail.Length > 0)
 					{
-						frmWriteCAddress.axp.Text = customerEmail;
+						frmEmailReceipt.txtEmail.Text = customerEmail;
 					}
-					frmWriteCAddress.ShowDialog();
+					frmEmailReceipt.ShowDialog();
 					// Verify the result
-					if (frmWriteCAddress.axh)
+					if (frmEmailReceipt.SendConfirmed)
 					{
 						// Send the receipt
 						MessageBox.Show(rm.SendEmailWithAttachment(TORVORIX.Common.Utility.EmailReceiptAddress,
