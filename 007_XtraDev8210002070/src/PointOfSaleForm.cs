@@ -708,24 +708,24 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		/* If the user has entered a value in the account textbox this value is used
 		 * to look up the order
 		 */
-		if (frmRefund.axt > 0)
+		if (frmRefund.InvoiceNumber > 0)
 		{
-			TORVORIX.Common.Order refundOrder = orderManager.GetCompleteOrderInformation(frmRefund.axt);
+			TORVORIX.Common.Order refundOrder = orderManager.GetCompleteOrderInformation(frmRefund.InvoiceNumber);
 			/* Verify if the Id is valid
 			 */
 			if (refundOrder.Id != System.Guid.Empty)
 			{
-				if (!frmRefund.axu)
+				if (!frmRefund.IsFullRefund)
 				{
 					/* Let the user choose the items of the order
 					 */
 					OrderRefundForm verifyRefundScreen = new OrderRefundForm();
-					verifyRefundScreen.orderId = frmRefund.axt;
+					verifyRefundScreen.orderId = frmRefund.InvoiceNumber;
 					verifyRefundScreen.ShowDialog();
 
 					if (!verifyRefundScreen.itemSelected)
 					{
-						frmRefund.axs = verifyRefundScreen.refundTotal;
+						frmRefund.RefundAmount = verifyRefundScreen.refundTotal;
 
 						refundWithNoReceipt = true;
 					}
@@ -759,7 +759,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 						MessageBox.Show("Ha ocurrido un error al actualizar la orden");
 						return;
 					}
-					orderManager.RefundTransaction(refundOrder.Id, paidTotal - refundOrder.Total, frmRefund.axu);
+					orderManager.RefundTransaction(refundOrder.Id, paidTotal - refundOrder.Total, frmRefund.IsFullRefund);
 
 					// Print Receipt
 

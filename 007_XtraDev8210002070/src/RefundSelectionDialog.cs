@@ -19,15 +19,15 @@ public sealed class RefundSelectionDialog : Form
   /// <summary>
   /// The receipt (invoice) number; 0 when cancelled.
   /// </summary>
-  public int axt;
+  public int InvoiceNumber;
   /// <summary>
   /// True when the whole receipt is returned, false to pick the items.
   /// </summary>
-  public bool axu;
+  public bool IsFullRefund;
   /// <summary>
   /// The amount refunded.
   /// </summary>
-  public double axs;
+  public double RefundAmount;
 
   public RefundSelectionDialog()
   {
@@ -42,15 +42,15 @@ public sealed class RefundSelectionDialog : Form
       txtInvoice.SelectAll();
       return;
     }
-    axt = int.Parse(txtInvoice.Text);
-    axu = chkWholeReceipt.Checked;
+    InvoiceNumber = int.Parse(txtInvoice.Text);
+    IsFullRefund = chkWholeReceipt.Checked;
     Utility.refundTransactionItems.Clear();
     Close();
   }
 
   private void btnCancel_Click(object sender, EventArgs e)
   {
-    axt = 0;
+    InvoiceNumber = 0;
     Close();
   }
 
