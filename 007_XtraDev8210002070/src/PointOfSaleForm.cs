@@ -383,20 +383,20 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			/* Send the grand total amount and the customer account
 			 * to the payment form
 			 */
-			PaymentForm2 framoFormaPago = new PaymentForm2();
-			framoFormaPago.TotalDue = double.Parse(
+			PaymentForm2 frmPayment = new PaymentForm2();
+			frmPayment.TotalDue = double.Parse(
 				TORVORIX.Common.Utility.ConvertForeignMoney(grandTotalTextBox.Text));
-			framoFormaPago.customerNumber = currentCustomer.AccountNumber;
-			framoFormaPago.ShowDialog();
+			frmPayment.customerNumber = currentCustomer.AccountNumber;
+			frmPayment.ShowDialog();
 
-			if (framoFormaPago.IsPaymentCompleted)
+			if (frmPayment.IsPaymentCompleted)
 			{
-				currentOrder.AmountTendered = framoFormaPago.TenderedAmount;
-				currentOrder.AuthorizationNumber = framoFormaPago.selectedReference;
-				currentOrder.Change = framoFormaPago.ChangeAmount;
-				currentOrder.PaymentType = framoFormaPago.selectedMethod;
-				if (framoFormaPago.selectedMethod == "Charge")
-					currentOrder.AccountNumber = customerManager.GetCustomer(framoFormaPago.customerNumber).CustomerId;
+				currentOrder.AmountTendered = frmPayment.TenderedAmount;
+				currentOrder.AuthorizationNumber = frmPayment.selectedReference;
+				currentOrder.Change = frmPayment.ChangeAmount;
+				currentOrder.PaymentType = frmPayment.selectedMethod;
+				if (frmPayment.selectedMethod == "Charge")
+					currentOrder.AccountNumber = customerManager.GetCustomer(frmPayment.customerNumber).CustomerId;
 
 				// Show the change to the cashier
 				AmountDisplayForm changeDisplayForm = new AmountDisplayForm();
