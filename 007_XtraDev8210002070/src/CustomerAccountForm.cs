@@ -13,10 +13,10 @@ public sealed class CustomerAccountForm : Form
 {
 	private System.ComponentModel.IContainer components;
 
-	private System.Windows.Forms.Label lblactivation;
-	private System.Windows.Forms.TextBox txtlicensekey;
+	private System.Windows.Forms.Label lblaccountnumber;
+	private System.Windows.Forms.TextBox txtaccountnumber;
 
-	private System.Windows.Forms.Button cmdactivate;
+	private System.Windows.Forms.Button cmdok;
 	private System.Windows.Forms.Button button1;
 
 	public CustomerAccountForm()
@@ -24,11 +24,11 @@ public sealed class CustomerAccountForm : Form
 		InitializeComponent();
 	}
 
-	private void cmdActivate_Click(object sender, System.EventArgs e)
+	private void cmdok_Click(object sender, System.EventArgs e)
 	{
-		if (txtlicensekey.Text.Length > 0)
+		if (txtaccountnumber.Text.Length > 0)
 		{
-			Utility.CustomerAccount = txtlicensekey.Text;
+			Utility.CustomerAccount = txtaccountnumber.Text;
 			Close();
 		}
 		else
@@ -51,37 +51,37 @@ public sealed class CustomerAccountForm : Form
 	}
 	private void InitializeComponent()
 	{
-		this.lblactivation = new System.Windows.Forms.Label();
-		this.txtlicensekey = new System.Windows.Forms.TextBox();
-		this.cmdactivate = new System.Windows.Forms.Button();
+		this.lblaccountnumber = new System.Windows.Forms.Label();
+		this.txtaccountnumber = new System.Windows.Forms.TextBox();
+		this.cmdok = new System.Windows.Forms.Button();
 		this.button1 = new System.Windows.Forms.Button();
 		this.SuspendLayout();
 		// 
-		// lblactivation
+		// lblaccountnumber
 		// 
-		this.lblactivation.AutoSize = true;
-		this.lblactivation.Location = new System.Drawing.Point(12, 15);
-		this.lblactivation.Name = StringLookup.GetString(214329031);
-		this.lblactivation.Size = new System.Drawing.Size(96, 13);
-		this.lblactivation.TabIndex = 0;
-		this.lblactivation.Text = StringLookup.GetString(214352970);
+		this.lblaccountnumber.AutoSize = true;
+		this.lblaccountnumber.Location = new System.Drawing.Point(12, 15);
+		this.lblaccountnumber.Name = StringLookup.GetString(214329031);
+		this.lblaccountnumber.Size = new System.Drawing.Size(96, 13);
+		this.lblaccountnumber.TabIndex = 0;
+		this.lblaccountnumber.Text = StringLookup.GetString(214352970);
 		// 
-		// txtlicensekey
+		// txtaccountnumber
 		// 
-		this.txtlicensekey.Location = new System.Drawing.Point(112, 12);
-		this.txtlicensekey.Name = StringLookup.GetString(214352946);
-		this.txtlicensekey.Size = new System.Drawing.Size(128, 20);
-		this.txtlicensekey.TabIndex = 1;
+		this.txtaccountnumber.Location = new System.Drawing.Point(112, 12);
+		this.txtaccountnumber.Name = StringLookup.GetString(214352946);
+		this.txtaccountnumber.Size = new System.Drawing.Size(128, 20);
+		this.txtaccountnumber.TabIndex = 1;
 		// 
-		// cmdactivate
+		// cmdok
 		// 
-		this.cmdactivate.Location = new System.Drawing.Point(51, 54);
-		this.cmdactivate.Name = StringLookup.GetString(214323763);
-		this.cmdactivate.Size = new System.Drawing.Size(75, 23);
-		this.cmdactivate.TabIndex = 2;
-		this.cmdactivate.Text = StringLookup.GetString(214323759);
-		this.cmdactivate.UseVisualStyleBackColor = true;
-		this.cmdactivate.Click += new System.EventHandler(this.cmdActivate_Click);
+		this.cmdok.Location = new System.Drawing.Point(51, 54);
+		this.cmdok.Name = StringLookup.GetString(214323763);
+		this.cmdok.Size = new System.Drawing.Size(75, 23);
+		this.cmdok.TabIndex = 2;
+		this.cmdok.Text = StringLookup.GetString(214323759);
+		this.cmdok.UseVisualStyleBackColor = true;
+		this.cmdok.Click += new System.EventHandler(this.cmdok_Click);
 		// 
 		// button1
 		// 
@@ -95,16 +95,16 @@ public sealed class CustomerAccountForm : Form
 		// 
 		// CustomerAccountForm
 		// 
-		this.AcceptButton = this.cmdactivate;
+		this.AcceptButton = this.cmdok;
 		this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 		this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
 		this.CancelButton = this.button1;
 		this.ClientSize = new System.Drawing.Size(258, 88);
 		this.ControlBox = false;
 		this.Controls.Add(this.button1);
-		this.Controls.Add(this.cmdactivate);
-		this.Controls.Add(this.txtlicensekey);
-		this.Controls.Add(this.lblactivation);
+		this.Controls.Add(this.cmdok);
+		this.Controls.Add(this.txtaccountnumber);
+		this.Controls.Add(this.lblaccountnumber);
 		this.Name = StringLookup.GetString(214352931);
 		this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
 		this.Text = StringLookup.GetString(214352918);
