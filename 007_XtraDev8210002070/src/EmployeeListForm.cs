@@ -116,10 +116,10 @@ public sealed class EmployeeListForm : Form
 	}
 	private void frmEmployees_Load(object sender, EventArgs e)
 	{
-		dataGridView1_Resize();
+		RefreshEmployeeList();
 	}
 
-	private void dataGridView1_Resize()
+	private void RefreshEmployeeList()
 	{
 		dataGridView1.AutoGenerateColumns = true;
 		dataGridView1.DataSource = objemp.GetEmployeeList().Tables[0].DefaultView;
@@ -144,7 +144,7 @@ public sealed class EmployeeListForm : Form
 		objfrmEmployee.ShowDialog();
 
 		if (objfrmEmployee.IsNewEmployee)
-			dataGridView1_Resize();
+			RefreshEmployeeList();
 		objfrmEmployee.Dispose();
 	}
 
@@ -158,7 +158,7 @@ public sealed class EmployeeListForm : Form
 		objfrmEmployee.ShowDialog();
 
 		if (objfrmEmployee.IsNewEmployee)
-			dataGridView1_Resize();
+			RefreshEmployeeList();
 		objfrmEmployee.Dispose();
 	}
 
@@ -184,7 +184,7 @@ public sealed class EmployeeListForm : Form
 				return;
 			}
 			else
-				dataGridView1_Resize();
+				RefreshEmployeeList();
 		}
 	}
 }
