@@ -130,7 +130,7 @@ public sealed class ProductSelectionForm : Form
         dgvProducts.ShowEditingIcon = false;
         dgvProducts.Size = new Size(489, 297);
         dgvProducts.TabIndex = 27;
-        dgvProducts.Resize += new EventHandler(dgvBatches_Resize);
+        dgvProducts.Resize += new EventHandler(dgvProducts_Resize);
         // 
         // lblCategory
         // 
@@ -339,12 +339,12 @@ public sealed class ProductSelectionForm : Form
         dv = (DataView)dgvProducts.DataSource;
 
         //Set Product List Column GUI
-        dgvBatches_Resize(this, null);
+        dgvProducts_Resize(this, null);
         tbPIN.Select();
     }
 
     // Size the columns of the grid
-    private void dgvBatches_Resize(object sender, EventArgs e)
+    private void dgvProducts_Resize(object sender, EventArgs e)
     {
         if (dgvProducts.Columns.Count < 4)
             return;
@@ -529,7 +529,7 @@ public sealed class ProductSelectionForm : Form
         dv.RowFilter = ProductFilter();
         dv.Sort = "Description";
         dgvProducts.DataSource = dv;
-        dgvBatches_Resize(this, null);
+        dgvProducts_Resize(this, null);
     }
 
     private void cbCategory_SelectedIndexChanged(object sender, EventArgs e)
@@ -539,7 +539,7 @@ public sealed class ProductSelectionForm : Form
             dgvProducts.DataSource = dv;
             RefreshDept();
             dv.RowFilter = ProductFilter();
-            dgvBatches_Resize(this, null);
+            dgvProducts_Resize(this, null);
         }
     }
 
@@ -549,7 +549,7 @@ public sealed class ProductSelectionForm : Form
         {
             dv.RowFilter = ProductFilter();
             dgvProducts.DataSource = dv;
-            dgvBatches_Resize(this, null);
+            dgvProducts_Resize(this, null);
         }
     }
 }
