@@ -348,10 +348,10 @@ public sealed class ProductSelectionForm : Form
     {
         if (dgvProducts.Columns.Count < 4)
             return;
-        dgvProducts.Columns[0].Width = (int)((double)dgvProducts.Width * .15);
-        dgvProducts.Columns[1].Width = (int)((double)dgvProducts.Width * .59);
-        dgvProducts.Columns[2].Width = (int)((double)dgvProducts.Width * .15);
-        dgvProducts.Columns[3].Width = (int)((double)dgvProducts.Width * .11);
+        dgvProducts.Columns[0].Width = (int)(dgvProducts.Width * .15);
+        dgvProducts.Columns[1].Width = (int)(dgvProducts.Width * .59);
+        dgvProducts.Columns[2].Width = (int)(dgvProducts.Width * .15);
+        dgvProducts.Columns[3].Width = (int)(dgvProducts.Width * .11);
 
         dgvProducts.AutoSizeRowsMode = DataGridViewAutoSizeRowsMode.DisplayedCells;
         dgvProducts.AlternatingRowsDefaultCellStyle.BackColor = Color.SeaShell;

@@ -161,11 +161,11 @@ public sealed partial class CompanySettingsForm : Form
             c.Phone = txtPhone.Text;
             c.Email = txtEmail.Text;
             c.Website = txtWeb.Text;
-            c.TaxRate = Double.Parse(txtTaxRate.Text.ToString());
+            c.TaxRate = Double.Parse(txtTaxRate.Text);
             c.ReceiptPrinter = cbxReceiptPrinter.Text;
-            c.ReceiptCopies = Int32.Parse(txtReceiptCopies.Text.ToString());
+            c.ReceiptCopies = Int32.Parse(txtReceiptCopies.Text);
             c.ReceiptPaper = cbxReceiptPaperType.Text;
-            c.DrawerLimit = Double.Parse(txtDrawerLimit.Text.ToString());
+            c.DrawerLimit = Double.Parse(txtDrawerLimit.Text);
             c.DrawerAllowableOffset = Double.Parse(txtDrawerOffset.Text);
             c.EmailUsername = txtSMTPEmailAddress.Text;
             c.EmailPassword = txtSMTPEmailPassword.Text;
@@ -175,7 +175,7 @@ public sealed partial class CompanySettingsForm : Form
             if (chkAutoBackup.Checked)
             {
                 c.DbBackupLocation = txtBackupPath.Text;
-                c.DbBackupTime = ((DateTime)DateTime.Parse(cbxBackupTime.Text));
+                c.DbBackupTime = DateTime.Parse(cbxBackupTime.Text);
             }
 
             if(chkOnlineBackup.Checked)
