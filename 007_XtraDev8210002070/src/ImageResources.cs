@@ -18,8 +18,7 @@ internal sealed class ImageResources
 	{
 		if (ReferenceEquals(resourceManager, null))
 		{
-			System.Resources.ResourceManager manager = new System.Resources.ResourceManager(StringLookup.GetString(214352570), typeof(ImageResources).Assembly);
-			resourceManager = manager;
+			resourceManager = new System.Resources.ResourceManager(StringLookup.GetString(214352570), typeof(ImageResources).Assembly);
 		}
 		return resourceManager;
 	}
@@ -36,31 +35,26 @@ internal sealed class ImageResources
 
 	internal static Bitmap GetBitmapOne()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352538), resourceCulture);
-		return (Bitmap)obj;
+		return (Bitmap)GetResourceManager().GetObject(StringLookup.GetString(214352538), resourceCulture);
 	}
 
 	internal static Bitmap GetBitmapTwo()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352532), resourceCulture);
-		return (Bitmap)obj;
+		return (Bitmap)GetResourceManager().GetObject(StringLookup.GetString(214352532), resourceCulture);
 	}
 
 	internal static Bitmap GetBitmapThree()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352506), resourceCulture);
-		return (Bitmap)obj;
+		return (Bitmap)GetResourceManager().GetObject(StringLookup.GetString(214352506), resourceCulture);
 	}
 
 	internal static Bitmap GetBitmapFour()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352489), resourceCulture);
-		return (Bitmap)obj;
+		return (Bitmap)GetResourceManager().GetObject(StringLookup.GetString(214352489), resourceCulture);
 	}
 
 	internal static Bitmap GetBitmapFive()
 	{
-		object obj = GetResourceManager().GetObject(StringLookup.GetString(214352485), resourceCulture);
-		return (Bitmap)obj;
+		return (Bitmap)GetResourceManager().GetObject(StringLookup.GetString(214352485), resourceCulture);
 	}
 }
