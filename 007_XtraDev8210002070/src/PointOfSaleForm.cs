@@ -89,7 +89,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			Directory.Delete(TORVORIX.Common.Utility.AppFolderPath + "Temp\\", true);
 
 		//Change the title to reflect the current version
-		this.Text = StringLookup.ayy(214329490)
+		this.Text = StringLookup.GetString(214329490)
 			+ TORVORIX.Common.Utility.GetVersionInformation()
 			+ " " + TORVORIX.Common.Settings.Name;
 
@@ -383,20 +383,20 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 			/* Send the grand total amount and the customer account
 			 * to the payment form
 			 */
-			PaymentForm2 framoFormaPago = new PaymentForm2();
-			framoFormaPago.TotalDue = double.Parse(
+			PaymentForm2 frmPayment = new PaymentForm2();
+			frmPayment.TotalDue = double.Parse(
 				TORVORIX.Common.Utility.ConvertForeignMoney(grandTotalTextBox.Text));
-			framoFormaPago.customerNumber = currentCustomer.AccountNumber;
-			framoFormaPago.ShowDialog();
+			frmPayment.customerNumber = currentCustomer.AccountNumber;
+			frmPayment.ShowDialog();
 
-			if (framoFormaPago.IsPaymentCompleted)
+			if (frmPayment.IsPaymentCompleted)
 			{
-				currentOrder.AmountTendered = framoFormaPago.TenderedAmount;
-				currentOrder.AuthorizationNumber = framoFormaPago.selectedReference;
-				currentOrder.Change = framoFormaPago.ChangeAmount;
-				currentOrder.PaymentType = framoFormaPago.selectedMethod;
-				if (framoFormaPago.selectedMethod == "Charge")
-					currentOrder.AccountNumber = customerManager.GetCustomer(framoFormaPago.customerNumber).CustomerId;
+				currentOrder.AmountTendered = frmPayment.TenderedAmount;
+				currentOrder.AuthorizationNumber = frmPayment.selectedReference;
+				currentOrder.Change = frmPayment.ChangeAmount;
+				currentOrder.PaymentType = frmPayment.selectedMethod;
+				if (frmPayment.selectedMethod == "Charge")
+					currentOrder.AccountNumber = customerManager.GetCustomer(frmPayment.customerNumber).CustomerId;
 
 				// Show the change to the cashier
 				AmountDisplayForm changeDisplayForm = new AmountDisplayForm();
@@ -433,7 +433,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 		if (e.KeyCode == Keys.F9)
 		{
-			MessageBox.Show(this, StringLookup.ayy(214333437));
+			MessageBox.Show(this, StringLookup.GetString(214333437));
 			DatabaseConnectionForm databaseConnectionForm = new DatabaseConnectionForm();
 			databaseConnectionForm.ShowDialog();
 		}
@@ -547,7 +547,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 	private void menuReportReprintReceipt_Click(object sender, System.EventArgs e)
 	{
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -586,7 +586,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		TORVORIX.Common.Utility.EmailReceipt = true;
 
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -606,20 +606,20 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 					reportViewerForm.ShowDialog();
 
 					// Ask the customer the address
-					EmailReceiptDialog frmWriteCAddress = new EmailReceiptDialog();
+					EmailReceiptDialog frmEmailReceipt = new EmailReceiptDialog();
 					string customerEmail = customerManager.GetCustomerEmail(rm.GetOrderData(order).Tables[0].Rows[0]["CustomerAccount"].ToString());
 					if (customerEmail.Length > 0)
 					{
-						frmWriteCAddress.axp.Text = customerEmail;
+						frmEmailReceipt.txtEmail.Text = customerEmail;
 					}
-					frmWriteCAddress.ShowDialog();
+					frmEmailReceipt.ShowDialog();
 					// Verify the result
-					if (frmWriteCAddress.axh)
+					if (frmEmailReceipt.SendConfirmed)
 					{
 						// Send the receipt
 						MessageBox.Show(rm.SendEmailWithAttachment(TORVORIX.Common.Utility.EmailReceiptAddress,
 							TORVORIX.Common.Settings.Email, TORVORIX.Common.Settings.SmtpServer, 25, TORVORIX.Common.Settings.EmailUsername,
-							TORVORIX.Common.Settings.EmailPassword, false, TORVORIX.Common.Settings.Name + StringLookup.ayy(214335172),
+							TORVORIX.Common.Settings.EmailPassword, false, TORVORIX.Common.Settings.Name + StringLookup.GetString(214335172),
 							TORVORIX.Common.Utility.EmailReceiptMessage, "PDF", TORVORIX.Common.Utility.AppFolderPath + "Temp\\AutoSave.pdf"));
 					}
 				}
@@ -647,7 +647,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		}
 
 		IntegerInputForm2 frmSearchReceiptOptions = new IntegerInputForm2();
-		frmSearchReceiptOptions.Text = StringLookup.ayy(214331896);
+		frmSearchReceiptOptions.Text = StringLookup.GetString(214331896);
 		frmSearchReceiptOptions.ShowDialog();
 
 		/* If the user has entered a receipt number it is used to
@@ -663,7 +663,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 				/* Confirm the void option with the user
 				 */
 				if (MessageBox.Show("¿Usted está seguro que desea anular el comprobante?",
-					StringLookup.ayy(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					StringLookup.GetString(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					if (orderManager.VoidTransaction(order.Id))
 					{
@@ -708,24 +708,24 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		/* If the user has entered a value in the account textbox this value is used
 		 * to look up the order
 		 */
-		if (frmRefund.axt > 0)
+		if (frmRefund.InvoiceNumber > 0)
 		{
-			TORVORIX.Common.Order refundOrder = orderManager.GetCompleteOrderInformation(frmRefund.axt);
+			TORVORIX.Common.Order refundOrder = orderManager.GetCompleteOrderInformation(frmRefund.InvoiceNumber);
 			/* Verify if the Id is valid
 			 */
 			if (refundOrder.Id != System.Guid.Empty)
 			{
-				if (!frmRefund.axu)
+				if (!frmRefund.IsFullRefund)
 				{
 					/* Let the user choose the items of the order
 					 */
 					OrderRefundForm verifyRefundScreen = new OrderRefundForm();
-					verifyRefundScreen.orderId = frmRefund.axt;
+					verifyRefundScreen.orderId = frmRefund.InvoiceNumber;
 					verifyRefundScreen.ShowDialog();
 
 					if (!verifyRefundScreen.itemSelected)
 					{
-						frmRefund.axs = verifyRefundScreen.refundTotal;
+						frmRefund.RefundAmount = verifyRefundScreen.refundTotal;
 
 						refundWithNoReceipt = true;
 					}
@@ -733,7 +733,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 
 				// Confirm the refund option with the user
 				if (!refundWithNoReceipt && MessageBox.Show("¿Usted está seguro que desea hacer ésta " + "devolución?",
-					StringLookup.ayy(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
+					StringLookup.GetString(214335022), MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
 				{
 					TORVORIX.Common.DataObjects.Parameter parameter = new TORVORIX.Common.DataObjects.Parameter();
 					parameter.Name = "[TORVORIX.Receipts].[Refund]";
@@ -759,7 +759,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 						MessageBox.Show("Ha ocurrido un error al actualizar la orden");
 						return;
 					}
-					orderManager.RefundTransaction(refundOrder.Id, paidTotal - refundOrder.Total, frmRefund.axu);
+					orderManager.RefundTransaction(refundOrder.Id, paidTotal - refundOrder.Total, frmRefund.IsFullRefund);
 
 					// Print Receipt
 
@@ -998,7 +998,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		{
 			MessageBox.Show(this, "No se pudo encontrar el archivo Historial Web de POS."
 				+ " Por favor verifique que Microsoft Internet Explorer esté instalado en su computadora."
-				, StringLookup.ayy(214334779), MessageBoxButtons.OK, MessageBoxIcon.Information);
+				, StringLookup.GetString(214334779), MessageBoxButtons.OK, MessageBoxIcon.Information);
 		}
 	}
 	#endregion
