@@ -881,7 +881,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		}
 		/* Ask where the backup file is located
 		 */
-		if (!formOpenSelectedPassword.RestoreConfirmed &&
+		if (!formOpenSelectedPassword.RestoreCancelled &&
 			!TORVORIX.Common.Utility.RestoreFromOnline && openFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)
 		{
 			TORVORIX.Common.Utility.RestoreDatabasePath = openFileDialog1.FileName;
@@ -889,7 +889,7 @@ public sealed partial class PointOfSaleForm : System.Windows.Forms.Form
 		/* If we are doing an online restore or the offline restore file is known no need to browse for
 		 * the back up on the stations
 		 */
-		if (!formOpenSelectedPassword.RestoreConfirmed &&
+		if (!formOpenSelectedPassword.RestoreCancelled &&
 			TORVORIX.Common.Utility.RestoreFromOnline || TORVORIX.Common.Utility.RestoreDatabasePath.Length > 0)
 		{
 			WaitScreen.Update();

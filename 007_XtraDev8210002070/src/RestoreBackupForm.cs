@@ -33,7 +33,7 @@ public sealed class RestoreBackupForm : Form
   /// <summary>
   /// True while the restore is held back (password not given); the caller then browses for no file.
   /// </summary>
-  public bool RestoreConfirmed;
+  public bool RestoreCancelled;
   #endregion
 
   #region Methods
@@ -62,7 +62,7 @@ public sealed class RestoreBackupForm : Form
 
     Utility.RestoreFromOnline = reference.Length > 0;
     Utility.RestoreFromOnlineFileName = reference;
-    RestoreConfirmed = false;
+    RestoreCancelled = false;
     return true;
   }
 
@@ -71,7 +71,7 @@ public sealed class RestoreBackupForm : Form
   #region Events
   private void RestoreBackupForm_Load(object sender, EventArgs e)
   {
-    RestoreConfirmed = true;
+    RestoreCancelled = true;
     LoadOnlineBackups();
   }
 
